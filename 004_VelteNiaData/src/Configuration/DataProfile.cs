@@ -1,6 +1,6 @@
 using AutoMapper;
 using VelteNia.BDO.GoogleAPI;
-using VelteNia.BDO.GoogleAPI.ResultSets.GoogleMapsAutoCompletePredictions;
+using static VelteNia.BDO.GoogleAPI.ResultSets.GoogleMapsAutoCompletePredictions;
 
 namespace VelteNia.Data.Configuration
 {

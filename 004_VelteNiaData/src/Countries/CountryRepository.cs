@@ -45,7 +45,7 @@ namespace VelteNia.Data.Countries
                 // The id goes as an "id" query parameter on a GET to the same route the other
                 // lookups use, so the backend tells the calls apart only by which parameter is
                 // present.
-                return await _client.InvokeApiAsync<Country>($"api/Country", HttpMethod.Get, parameters);
+                return await _client.InvokeApiAsync<Country>($"Country", HttpMethod.Get, parameters);
             }
             catch (MobileServiceInvalidOperationException moe)
             {
@@ -70,7 +70,7 @@ namespace VelteNia.Data.Countries
                             {
                                 { "name", typeCode.ToUpper() }
                             };
-                return await _client.InvokeApiAsync<Country>($"api/Country", HttpMethod.Get, parameters);
+                return await _client.InvokeApiAsync<Country>($"Country", HttpMethod.Get, parameters);
             }
             catch (MobileServiceInvalidOperationException moe)
             {
@@ -89,7 +89,7 @@ namespace VelteNia.Data.Countries
             {
                 // Null parameters send no query string, which the backend reads as a request for
                 // the whole list.
-                return await _client.InvokeApiAsync<IEnumerable<Country>>($"api/Country", HttpMethod.Get, null);
+                return await _client.InvokeApiAsync<IEnumerable<Country>>($"Country", HttpMethod.Get, null);
 
             }
             catch (MobileServiceInvalidOperationException moe)

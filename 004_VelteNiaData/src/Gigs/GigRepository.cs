@@ -62,14 +62,29 @@ namespace VelteNia.Data.Gigs {
         public async Task<IEnumerable<Gig>> List(string caeNumber, short start, short count) {
             try {
                 var parameters = new Dictionary<string, string> {
-                    {Constants.CAENumberParameter, start.ToString()},
-                    {Constants.GigYearParameter, count.ToString()}
+                    {Constants.CAENumberParameter, caeNumber},
+                    {Constants.StartParameter, start.ToString()},
+                    {Constants.CountParameter, count.ToString()}
                 };
 
                 return await _client.InvokeApiAsync<IEnumerable<Gig>>(_gigRoute, HttpMethod.Get, parameters);
             }
             catch (MobileServiceInvalidOperationException ex) {
                 _logger.LogException(ex, caeNumber, start, count);
+                throw new ApiException(ex);
+            }
+        }
+
+        public async Task<Gig> Get(string id) {
+            try {
+                var parameters = new Dictionary<string, string> {
+                    {"id", id}
+                };
+
+                return await _client.InvokeApiAsync<Gig>(_gigRoute, HttpMethod.Get, parameters);
+            }
+            catch (MobileServiceInvalidOperationException ex) {
+                _logger.LogException(ex, id);
                 throw new ApiException(ex);
             }
         }

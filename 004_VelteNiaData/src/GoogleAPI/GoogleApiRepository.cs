@@ -1,4 +1,3 @@
-using Microsoft.Azure.Mobile.Client;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -206,7 +205,8 @@ namespace VelteNia.Data.GoogleAPI
         #region Private Methods
 
         /// <summary>
-        /// Builds the request URI from the fixed host, a resource path and a prebuilt query string.
+        /// Builds the request URI from the configured host and port, a resource path and a prebuilt
+        /// query string.
         /// The scheme comes from configuration on every call, so changing
         /// AppConfig.UseSecureGoogleApiCalls applies to the next request. UriBuilder adds the
         /// leading '?' itself, so the query constants must not start with one.
@@ -220,7 +220,8 @@ namespace VelteNia.Data.GoogleAPI
 
             var builder = new UriBuilder();
             builder.Scheme = scheme;
-            builder.Host = url;
+            builder.Host = AppConfig.GooglePlacesHost;
+            builder.Port = AppConfig.GooglePlacesPort;
             builder.Path = resource;
             builder.Query = query;
 

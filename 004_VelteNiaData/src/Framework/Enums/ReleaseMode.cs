@@ -1,0 +1,10 @@
+namespace VelteNia.Framework.Enums
+{
+    public enum ReleaseMode
+    {
+        DEBUG,
+        TEST,
+        UAT,
+        BETA
+    }
+}
