@@ -3,23 +3,9 @@ using Microsoft.Identity.Client;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using VelteNia.Business.Services;
-using VelteNia.Business.Services.Interfaces;
-using VelteNia.Data.Constants;
 using VelteNia.Framework.Configuration;
-using VelteNia.Framework.Interfaces;
 using VelteNia.Presentation.Configuration;
-using VelteNia.Presentation.Pages.Administration;
-using VelteNia.Presentation.Pages.Authorization;
-using VelteNia.Presentation.Pages.Credits;
-using VelteNia.Presentation.Pages.Details;
-using VelteNia.Presentation.Pages.Gigs.Performances;
-using VelteNia.Presentation.Pages.Gigs.Programs;
-using VelteNia.Presentation.Pages.Main;
-using VelteNia.Presentation.Pages.Reports;
-using VelteNia.Presentation.Pages.Settings;
 using VelteNia.Presentation.Pages.Signing;
-using VelteNia.Presentation.Pages.Tours;
 using VelteNia.Presentation.ViewModels;
 
 namespace VelteNia.Presentation

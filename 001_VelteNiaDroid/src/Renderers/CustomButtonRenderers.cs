@@ -7,6 +7,11 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using AColor = Android.Graphics.Color;
+using VelteNia.Droid.Renderers;
+using VelteNia.Presentation.Controls;
+
+[assembly: ExportRenderer(typeof(WashButton), typeof(CustomButtonRenderer))]
+[assembly: ExportRenderer(typeof(WashBindingButton), typeof(CustomBindingButtonRenderer))]
 
 namespace VelteNia.Droid.Renderers
 {

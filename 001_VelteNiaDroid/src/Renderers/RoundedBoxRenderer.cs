@@ -4,6 +4,7 @@ using VelteNia.Droid.Renderers;
 using VelteNia.Presentation.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+using Rect = Android.Graphics.Rect;
 
 [assembly: ExportRenderer(typeof(RoundedBox), typeof(RoundedBoxRenderer))]
 namespace VelteNia.Droid.Renderers

@@ -1,7 +1,9 @@
 using VelteNia.BDO.SetLists;
 using Newtonsoft.Json;
 using System;
+using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
+using System.Runtime.Serialization;
 using VelteNia.BDO.Users;
 using VelteNia.Resources;
 
@@ -29,6 +31,7 @@ namespace VelteNia.BDO.Gigs
         private string _rejectReasonOrShortName;
         private int _performanceTypeTypeNo;
         private GigPerformanceType _performanceType;
+        private readonly Stack<string> _snapshots = new Stack<string>();
 
         /// <summary>
         /// New gigs default to today, an empty venue, Pending status and IntrayProduct true.
@@ -154,6 +157,9 @@ namespace VelteNia.BDO.Gigs
         public string Promoter { get; set; }
 
         [JsonIgnore]
+        public string PromotorEventUri { get; set; }
+
+        [JsonIgnore]
         public string StatusString => Status.ToFriendlyString();
 
         [JsonIgnore]
@@ -184,6 +190,43 @@ namespace VelteNia.BDO.Gigs
         /// </summary>
         [JsonIgnore]
         public bool IsEditable => Status == GigStatus.Pending;
+
+        /// <summary>
+        /// A gig read from JSON keeps that state as its snapshot, so a form can undo its edits.
+        /// </summary>
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context)
+        {
+            _snapshots.Push(JsonConvert.SerializeObject(this));
+        }
+
+        /// <summary>
+        /// Puts back the state of the latest snapshot; with none kept the gig stays as it is. Set
+        /// lists are read apart from their gig, so a snapshot without one keeps the current set
+        /// list.
+        /// </summary>
+        public void ResetChanges()
+        {
+            if (_snapshots.Count > 0)
+            {
+                var setList = SetList;
+                JsonConvert.PopulateObject(_snapshots.Peek(), this, new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace });
+                // Populating counts as reading JSON too, which pushed the same state again.
+                _snapshots.Pop();
+                SetList = SetList ?? setList;
+            }
+        }
+
+        /// <summary>
+        /// Drops the latest snapshot, if any.
+        /// </summary>
+        public void PopSnapshot()
+        {
+            if (_snapshots.Count > 0)
+            {
+                _snapshots.Pop();
+            }
+        }
 
         [JsonIgnore]
         public string StatusColorHex

@@ -7,9 +7,6 @@ using VelteNia.BDO.Gigs;
 
 using VelteNia.Business;
 
-using VelteNia.Framework.Helpers;
-using VelteNia.Presentation.Helpers;
-
 using VelteNia.Presentation.Controls;
 
 namespace VelteNia.Presentation.Cells

@@ -12,12 +12,10 @@ using System.Reactive.Linq;
 using VelteNia.Presentation.Extensions;
 using Xamarin.Forms;
 using System.Threading.Tasks;
-using VelteNia.Framework.Extensions;
 using Microsoft.ApplicationInsights;
 using Reactive.Bindings;
 using Reactive.Bindings.Extensions;
 using VelteNia.Presentation.Models;
-using VelteNia.Framework.Constants;
 
 namespace VelteNia.Presentation.ViewModels
 {

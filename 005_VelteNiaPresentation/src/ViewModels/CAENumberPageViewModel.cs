@@ -12,6 +12,7 @@ namespace VelteNia.Presentation.ViewModels
     using Business.Contracts;
     using Extensions;
     using Pages.Signing;
+    using Resources;
     using Reactive.Bindings;
     using Xamarin.Forms;
 

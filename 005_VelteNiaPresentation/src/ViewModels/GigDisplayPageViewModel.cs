@@ -191,7 +191,8 @@ namespace VelteNia.Presentation.ViewModels
 
                     case PageMode.Delete:
 
-                        gig = await _gigService.Add(Gig.Value);
+                        await _gigService.Delete(Gig.Value);
+                        gig = Gig.Value;
                         break;
 
                     default:

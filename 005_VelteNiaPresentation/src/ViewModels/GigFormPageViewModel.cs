@@ -10,6 +10,7 @@ using VelteNia.Presentation.Extensions;
 using VelteNia.Presentation.Factories;
 using VelteNia.Presentation.Pages.Countries;
 using VelteNia.Presentation.Pages.Gigs;
+using VelteNia.Presentation.Resources;
 using NControl.Controls;
 using Newtonsoft.Json;
 using Reactive.Bindings;
@@ -177,7 +178,7 @@ namespace VelteNia.Presentation.ViewModels
 
                         // A new gig defaults to the GB country. The command runs asynchronously,
                         // so CountryName fills in after the lookup completes.
-                        this.SetCountryCommand.Execute(TypeCode.GB.ToString());
+                        this.SetCountryCommand.Execute(GoogleTypeCode.GB.ToString());
 
                         this.SubmitButtonText.Value = AppResources.AddButton;
                         break;
@@ -511,7 +512,7 @@ namespace VelteNia.Presentation.ViewModels
                 }
                 else
                 {
-                    this.SetCountryCommand.Execute(TypeCode.GB.ToString());
+                    this.SetCountryCommand.Execute(GoogleTypeCode.GB.ToString());
                 }
             }
             catch (Exception exception)

@@ -40,7 +40,7 @@ namespace VelteNia.Presentation.ViewModels
         private readonly AsyncReactiveCommand<Gig> _copyGigCommand = new AsyncReactiveCommand<Gig>();
         private readonly AsyncReactiveCommand<Gig> _deleteGigCommand = new AsyncReactiveCommand<Gig>();
 
-        private ReactiveProperty<GigStatus> _gigStatusFilter = new ReactiveProperty<GigStatus>(GigStatus.None);
+        private ReactiveProperty<GigStatus> _gigStatusFilter = new ReactiveProperty<GigStatus>(GigStatus.NoFilter);
         private ReactiveProperty<DateFilter> _dateFilterFilter = new ReactiveProperty<DateFilter>(new DateFilter());
         private ReactiveProperty<bool> _filterIsActive = new ReactiveProperty<bool>();
         private ReactiveProperty<bool> _searchFilterIsActive = new ReactiveProperty<bool>();
@@ -360,7 +360,7 @@ namespace VelteNia.Presentation.ViewModels
                             x => x.Venue.Name.ToLowerInvariant().Contains(searchValue.ToLowerInvariant()));
                 }
 
-                if (gigStatusFilter != GigStatus.None)
+                if (gigStatusFilter != GigStatus.NoFilter)
                 {
                     filteredGigs = filteredGigs.Where(x => x.Status == gigStatusFilter);
                 }
@@ -382,7 +382,7 @@ namespace VelteNia.Presentation.ViewModels
         {
             // Clearing the filters does not trigger a refresh by itself; the visible list changes
             // only when a filter-state change or SearchGigs rebuilds it.
-            GigStatusFilter.Value = GigStatus.None;
+            GigStatusFilter.Value = GigStatus.NoFilter;
             DateFilterFilter.Value = new DateFilter();
         }
 

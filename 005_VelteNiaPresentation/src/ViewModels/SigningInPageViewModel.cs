@@ -3,6 +3,7 @@ using VelteNia.Framework.Configuration;
 using VelteNia.Framework.Logging.Contracts;
 using VelteNia.Presentation.Pages.Menu;
 using VelteNia.Presentation.Pages.Signing;
+using VelteNia.Presentation.Resources;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

@@ -1,6 +1,7 @@
 using System;
 using VelteNia.BDO.Works;
 using VelteNia.Presentation.Extensions;
+using VelteNia.Presentation.Resources;
 using VelteNia.Presentation.Themes;
 using VelteNia.Presentation.ViewModels;
 using Xamarin.Forms;

@@ -1,16 +1,12 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using VelteNia.Framework.Mvvm;
 using VelteNia.Presentation.Converters;
 using VelteNia.Presentation.Cells;
 using VelteNia.Presentation.Themes;
-using VelteNia.Presentation.Pages.Base;
-using VelteNia.Framework.Models.Contracts;
 using VelteNia.Presentation.ViewModels;
 using System;
 using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using VelteNia.Presentation.Models;
 using VelteNia.Presentation.Extensions;
 

@@ -1,12 +1,7 @@
 using Autofac;
-using VelteNia.BDO_BusinessObjects;
 using VelteNia.Presentation.Cells;
 using VelteNia.Presentation.Extensions;
-using VelteNia.Presentation.Pages.Gigs.GigMapSelectionPage;
 using VelteNia.Presentation.Pages.Templates;
-using VelteNia.Presentation.PresentationObjects;
-using VelteNia.Utilities.ErrorLogger;
-using LoginSystem.Presentation.DataConversion;
 using System;
 using System.Reactive.Linq;
 using Xamarin.Forms;
@@ -19,7 +14,7 @@ namespace VelteNia.Presentation.Pages.Gigs
     {
         private void ToggleCommand(object sender, EventArgs e)
         {
-            var vm = GetViewModel();
+            var vm = ViewModel;
             // Flips the current value, so each tap alternates between enabled and disabled.
             vm.SubmitButtonEnabled.Value = !vm.SubmitButtonEnabled.Value;
         }
@@ -27,7 +22,7 @@ namespace VelteNia.Presentation.Pages.Gigs
         /// async void because it is an event-style handler with nothing to await it, so every
         /// exception must be caught here or it escapes to the UI thread unobserved.
         /// </summary>
-        private async void SubmitClicked()
+        private async void SubmitClicked(object sender, EventArgs e)
         {
             try
             {
@@ -39,13 +34,21 @@ namespace VelteNia.Presentation.Pages.Gigs
                 // Dismissing the confirmation returns false, so nothing is submitted.
                 if (submit)
                 {
-                    GetViewModel().SubmitCommand.Execute();
+                    ViewModel.SubmitCommand.Execute();
                 }
             }
             catch (Exception ex)
             {
                 await ex.DisplayAlert(Templates.ActionTemplates.Uh, Templates.ActionTemplates.Ok);
             }
+        }
+
+        /// <summary>
+        /// Rows only show the set list; a selection is cleared at once.
+        /// </summary>
+        private void ListViewItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            ListView.SelectedItem = null;
         }
 
         private static DataTemplate CreateWorkCellTemplate()

@@ -1,7 +1,6 @@
 using VelteNia.Framework.Enums;
 using VelteNia.Presentation.Controls;
 using VelteNia.Presentation.Extensions;
-using VelteNia.Presentation.PageMessages.Gigs;
 using VelteNia.Presentation.ViewModels;
 using System;
 using System.CodeDom.Compiler;

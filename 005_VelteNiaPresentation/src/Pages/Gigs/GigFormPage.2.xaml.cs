@@ -1,23 +1,16 @@
 using System.Collections.Generic;
 using VelteNia.Framework;
-using VelteNia.Framework.Interfaces;
 using VelteNia.Presentation.Cells;
 using Reactive.Bindings;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static VelteNia.Presentation.ViewModels.GigFormVM;
 
 namespace VelteNia.Presentation.Pages.Gigs
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GigFormPage : BackButtonContentPage
     {
-        public GigFormPage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateDetailTextCellTemplate(string textPath, string detailPath, string detailColorKey)
         {
             return new DataTemplate(() =>

@@ -6,6 +6,7 @@ using VelteNia.Framework;
 using VelteNia.Framework.Enums;
 using VelteNia.Presentation.Controls;
 using VelteNia.Presentation.Extensions;
+using VelteNia.Presentation.Resources;
 using VelteNia.Presentation.Themes;
 using VelteNia.Presentation.ViewModels;
 using Xamarin.Forms;
@@ -14,11 +15,16 @@ using TypeCode = VelteNia.BDO.Countries.TypeCode;
 
 namespace VelteNia.Presentation.Pages.Gigs
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class GigFormPage : BackButtonContentPage
 	{
 		private static readonly Color s_gigPlaceholderTextColor = IxvarelColors.GreyAccent2;
 		private static readonly Color s_collapsibleTitleColor = IxvarelColors.GreenPrimary;
+
+		// Venue labels are blue while their field has focus and grey otherwise.
+		private readonly Color alt = IxvarelColors.BluePrimary;
+		private readonly Color als = s_gigPlaceholderTextColor;
+
+		private bool _pageFinishedLoading;
 
 		/// <summary>
 		/// Only Venue changes matter here, and only once the country button shows text. Any
@@ -31,7 +37,7 @@ namespace VelteNia.Presentation.Pages.Gigs
 			{
 				if (e.PropertyName == nameof(ViewModel.Gig.Value.Venue) && !string.IsNullOrWhiteSpace(CountryButton.Text))
 				{
-					GooglePlaceField.Placeholder = ViewModel.Gig.Value.Venue.HasCountry && ViewModel.Gig.Value.Venue.Country.TypeCode == TypeCode.IRL.ToString()
+					GooglePlaceField.Placeholder = ViewModel.Gig.Value.Venue.HasCountry && ViewModel.Gig.Value.Venue.Country.TypeCode == TypeCode.IE.ToString()
 						? IxvarelStrings.GooglePlaceFieldPlaceholderIRL
 						: IxvarelStrings.GooglePlaceFieldPlaceholderNonIRL;
 
@@ -69,8 +75,6 @@ namespace VelteNia.Presentation.Pages.Gigs
 				// duplicate the set list.
 				viewModel.Works.Clear();
 				viewModel.Works.AddRange(viewModel.Gig.Value.SetList.Works);
-
-				AdjustWorksListViewHeight();
 
 				// Venue changes are allowed to move the map only from this point on.
 				_pageFinishedLoading = true;
@@ -137,7 +141,7 @@ namespace VelteNia.Presentation.Pages.Gigs
 
 					// A null detail leaves the map unchanged.
 					if (googlePlaceDetail != null)
-						AddPinAndMoveToLocation(googlePlaceDetail);
+						SetupMap(googlePlaceDetail);
 				}
 				else
 				{
@@ -147,7 +151,7 @@ namespace VelteNia.Presentation.Pages.Gigs
 					}
 					else if(ViewModel.Mode == PageMode.View)
 					{
-						_mapHandler?.FocusOnIreland();
+						_mapControl?.FocusOnIreland();
 					}
 				}
 			}
@@ -163,7 +167,7 @@ namespace VelteNia.Presentation.Pages.Gigs
 			{
 				var googlePlaceDetail =
 					await ViewModel.SetGooglePlaceDetail(googlePlacePrediction.PlaceId);
-				AddPinAndMoveToLocation(googlePlaceDetail);
+				SetupMap(googlePlaceDetail);
 			}
 			catch (Exception ex)
 			{
@@ -177,7 +181,7 @@ namespace VelteNia.Presentation.Pages.Gigs
 
 			// Leaving immediately without a prompt happens only in view mode with no unsaved
 			// changes. Every other case asks for confirmation first.
-			if (viewModel.Mode == PageMode.View && !HasUnsavedChanges())
+			if (viewModel.Mode == PageMode.View && !HasEnteredValues())
 			{
 				await Navigation.PopAsync(animated: true);
 			}

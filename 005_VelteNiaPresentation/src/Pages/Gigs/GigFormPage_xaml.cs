@@ -18,7 +18,6 @@ using NControl.Controls;
 
 namespace VelteNia.Presentation.Pages.Gigs
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GigFormPage : BackButtonContentPage
     {
         #region Constructor
@@ -91,20 +90,20 @@ namespace VelteNia.Presentation.Pages.Gigs
                 {
                     // The message says "editing" or "adding" from the current mode; the primary
                     // button saves and any other result counts as discard.
-                    DialogResults result = await DisplayAlert(
+                    bool result = await DisplayAlert(
                         AppResources.ConfirmDialog_Title,
                         string.Format(AppResources.GigForm_ConfirmNavigationTo,
                                         ViewModel.Mode == PageMode.Edit ? AppResources.editing : AppResources.adding),
                         AppResources.save,
                         AppResources.discard);
 
-                    // If they choose to save the Gig, fire the SaveCommand
-                    if (result == DialogResults.Primary)
+                    // If they choose to save the Gig, fire the SubmitCommand
+                    if (result)
                     {
                         // Saving does not navigate from here; the method falls through without
                         // popping the page, so leaving the page after a save depends on the
                         // command itself.
-                        ViewModel.SaveCommand.Execute();
+                        ViewModel.SubmitCommand.Execute(PlaceTime);
                     }
                     
                     // If they decide to discard don't save the Gig
@@ -117,7 +116,8 @@ namespace VelteNia.Presentation.Pages.Gigs
                             // then rebuilt from the restored Gig, so the set list matches the
                             // reverted values.
                             ViewModel.Gig.Value.ResetChanges();
-                            ViewModel.SetSetList();
+                            ViewModel.Works.Clear();
+                            ViewModel.Works.AddRange(ViewModel.Gig.Value.SetList.Works);
                         }
                         // if in new mode, pop the entered values off the Stack in the viewmodel
                         else
@@ -259,7 +259,7 @@ namespace VelteNia.Presentation.Pages.Gigs
                 if (e.Item is GooglePlacePrediction selectedItem)
                 {
                     // Retrieve selected location detail and assign it to the Gig
-                    var locationDetail = await ViewModel.GetLocationDetail(selectedItem);
+                    var locationDetail = await ViewModel.SetGooglePlaceDetail(selectedItem.PlaceId);
                     // The place detail is stored on the venue before the map is set up, so the
                     // venue counts as chosen from Google Places even if map setup then fails.
                     ViewModel.Gig.Value.Venue.GooglePlaceDetail = locationDetail;
@@ -268,7 +268,7 @@ namespace VelteNia.Presentation.Pages.Gigs
                     SetupMap(locationDetail);
 
                     // Clear the prediction list after data has been retrieved
-                    LocationPredictionsList.ItemsSource = ViewModel.GetEmptyListTemplate(LocationPredictionsList);
+                    ViewModel.PlacePredictions.Clear();
                 }
             }
             catch (Exception ex)

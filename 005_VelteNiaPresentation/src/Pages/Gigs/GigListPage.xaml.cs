@@ -1,6 +1,7 @@
 using System;
 using VelteNia.BDO.Gigs;
 using VelteNia.Presentation.Extensions;
+using VelteNia.Presentation.Resources;
 using VelteNia.Presentation.Themes;
 using VelteNia.Presentation.ViewModels;
 using Xamarin.Forms;
@@ -49,7 +50,7 @@ namespace VelteNia.Presentation.Pages.Gigs
                 return;
 
             // Edit is offered only for unverified gigs. Copy is offered for every status.
-            if (gig.Status == GigStatus.UnVerified)
+            if (gig.Status == GigStatus.Pending)
                 cell.ContextActions.Add(new MenuItem
                 {
                     Text = Strings.GigListPage_CellMenuItem_EditText,
@@ -65,7 +66,7 @@ namespace VelteNia.Presentation.Pages.Gigs
             });
 
             // Delete is last and destructive, and it is also limited to unverified gigs.
-            if (gig.Status == GigStatus.UnVerified)
+            if (gig.Status == GigStatus.Pending)
                 cell.ContextActions.Add(new MenuItem
                 {
                     Text = Strings.GigListPage_CellMenuItem_DeleteText,
@@ -222,13 +223,13 @@ namespace VelteNia.Presentation.Pages.Gigs
         {
             try
             {
-                var unVerified = GigStatus.UnVerified.ToFriendlyString();
-                var approved = GigStatus.Approved.ToFriendlyString();
-                var finalized = GigStatus.Finalized.ToFriendlyString();
-                var invoiced = GigStatus.Invoiced.ToFriendlyString();
-                var archived = GigStatus.Archived.ToFriendlyString();
+                var unVerified = GigStatus.Pending.ToFriendlyString();
+                var approved = GigStatus.InProgress.ToFriendlyString();
+                var finalized = GigStatus.Processed.ToFriendlyString();
+                var invoiced = GigStatus.InvoicedLiveEvent.ToFriendlyString();
+                var archived = GigStatus.Paid.ToFriendlyString();
                 var rejected = GigStatus.Rejected.ToFriendlyString();
-                var unknown = GigStatus.Unknown.ToFriendlyString();
+                var unknown = GigStatus.NonRepublicOfIrelandEvent.ToFriendlyString();
 
                 var response = await DisplayActionSheet(
                     Strings.GigListPage_ShowDateFilterActionSheet_Title,
@@ -251,19 +252,19 @@ namespace VelteNia.Presentation.Pages.Gigs
                 // A response that matches none of the labels leaves GigStatusFilter unchanged, yet
                 // the filter is still marked active below.
                 if(response == unVerified)
-                    ViewModel.GigStatusFilter.Value = GigStatus.UnVerified;
+                    ViewModel.GigStatusFilter.Value = GigStatus.Pending;
                 else if (response == approved)
-                    ViewModel.GigStatusFilter.Value = GigStatus.Approved;
+                    ViewModel.GigStatusFilter.Value = GigStatus.InProgress;
                 else if (response == finalized)
-                    ViewModel.GigStatusFilter.Value = GigStatus.Finalized;
+                    ViewModel.GigStatusFilter.Value = GigStatus.Processed;
                 else if (response == invoiced)
-                    ViewModel.GigStatusFilter.Value = GigStatus.Invoiced;
+                    ViewModel.GigStatusFilter.Value = GigStatus.InvoicedLiveEvent;
                 else if (response == archived)
-                    ViewModel.GigStatusFilter.Value = GigStatus.Archived;
+                    ViewModel.GigStatusFilter.Value = GigStatus.Paid;
                 else if (response == rejected)
                     ViewModel.GigStatusFilter.Value = GigStatus.Rejected;
                 else if (response == unknown)
-                    ViewModel.GigStatusFilter.Value = GigStatus.Unknown;
+                    ViewModel.GigStatusFilter.Value = GigStatus.NonRepublicOfIrelandEvent;
 
                 EnableFilter();
 

@@ -1,5 +1,4 @@
 using VelteNia.Framework;
-using VelteNia.Framework.Helpers.Language;
 using VelteNia.Presentation.Constants;
 using VelteNia.Presentation.Converters;
 using VelteNia.Presentation.ViewModels;
@@ -10,6 +9,33 @@ namespace VelteNia.Presentation.Pages.Menu
 {
     public partial class HomePage : ViewPage<HomePageViewModel>
     {
+        private RelativeLayout headerLayout, firstTileLayout, secondTileLayout;
+        private Image headerImage, firstTileImage, firstTileIcon, secondTileImage, secondTileIcon;
+        private Label headerLabel, firstCountLabel, secondCountLabel, thirdCountLabel;
+
+        // The deadline's days, hours and minutes, and the tiles that open my gigs and a new gig.
+        private Label agt, agu, agv;
+        private RelativeLayout agx, aha;
+
+        public HomePage(string title)
+        {
+            Title = title;
+            InitializeComponent();
+
+            agt = firstCountLabel;
+            agu = secondCountLabel;
+            agv = thirdCountLabel;
+            agx = firstTileLayout;
+            aha = secondTileLayout;
+
+            var myGigsTap = new TapGestureRecognizer();
+            myGigsTap.Tapped += BtnMyGigs;
+            agx.GestureRecognizers.Add(myGigsTap);
+            var newGigTap = new TapGestureRecognizer();
+            newGigTap.Tapped += BtnNewGig;
+            aha.GestureRecognizers.Add(newGigTap);
+        }
+
         /// <summary>
         /// Builds the page in code: seven equal rows, header spans rows 0-2, each tile two rows
         /// below.
@@ -22,8 +48,8 @@ namespace VelteNia.Presentation.Pages.Menu
             activityIndicatorStyle.Setters.Add(new Setter { Property = VisualElement.HeightRequestProperty, Value = 30d });
             activityIndicatorStyle.Setters.Add(new Setter { Property = VisualElement.WidthRequestProperty, Value = 30d });
             activityIndicatorStyle.Setters.Add(new Setter { Property = ActivityIndicator.ColorProperty, Value = Color.White });
-            activityIndicatorStyle.Setters.Add(new Setter { Property = VisualElement.IsVisibleProperty, Value = new Binding("IsLoaded", converter: inverseBooleanConverter) });
-            activityIndicatorStyle.Setters.Add(new Setter { Property = ActivityIndicator.IsRunningProperty, Value = new Binding("IsLoaded", converter: inverseBooleanConverter) });
+            activityIndicatorStyle.Setters.Add(new Setter { Property = VisualElement.IsVisibleProperty, Value = new Binding("HasDeadline.Value", converter: inverseBooleanConverter) });
+            activityIndicatorStyle.Setters.Add(new Setter { Property = ActivityIndicator.IsRunningProperty, Value = new Binding("HasDeadline.Value", converter: inverseBooleanConverter) });
 
             var countLabelStyle = new Style(typeof(Label));
             countLabelStyle.Setters.Add(new Setter { Property = Label.TextProperty, Value = "-" });
@@ -32,20 +58,20 @@ namespace VelteNia.Presentation.Pages.Menu
             countLabelStyle.Setters.Add(new Setter { Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.Center });
             countLabelStyle.Setters.Add(new Setter { Property = Label.FontAttributesProperty, Value = FontAttributes.Bold });
             countLabelStyle.Setters.Add(new Setter { Property = Label.FontSizeProperty, Value = (double)new OnIdiom<double> { Phone = 30, Tablet = 100 } });
-            countLabelStyle.Setters.Add(new Setter { Property = VisualElement.IsVisibleProperty, Value = new Binding("IsLoaded") });
+            countLabelStyle.Setters.Add(new Setter { Property = VisualElement.IsVisibleProperty, Value = new Binding("HasDeadline.Value") });
 
             var captionLabelStyle = new Style(typeof(Label));
             captionLabelStyle.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = Color.White });
             captionLabelStyle.Setters.Add(new Setter { Property = View.HorizontalOptionsProperty, Value = LayoutOptions.CenterAndExpand });
             captionLabelStyle.Setters.Add(new Setter { Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.Center });
-            captionLabelStyle.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = new Binding("DefaultFontFamily") });
+            captionLabelStyle.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = Application.Current.Resources["DefaultFontFamily"] });
             captionLabelStyle.Setters.Add(new Setter { Property = Label.FontSizeProperty, Value = (double)new OnIdiom<double> { Phone = 14, Tablet = 20 } });
 
             var counterStackStyle = new Style(typeof(StackLayout));
             counterStackStyle.Setters.Add(new Setter { Property = StackLayout.OrientationProperty, Value = StackOrientation.Vertical });
             counterStackStyle.Setters.Add(new Setter { Property = View.HorizontalOptionsProperty, Value = LayoutOptions.CenterAndExpand });
             counterStackStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = (Color)Application.Current.Resources["AccentColor"] });
-            counterStackStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = (Thickness)new OnIdiom<Thickness> { Phone = new Thickness(10), Tablet = new Thickness(15) } });
+            counterStackStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = (Thickness)new OnIdiom<Thickness> { Phone = new Thickness(10), Tablet = new Thickness(15) } });
             counterStackStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = (Thickness)new OnIdiom<Thickness> { Phone = new Thickness(5), Tablet = new Thickness(10) } });
             counterStackStyle.Setters.Add(new Setter { Property = VisualElement.WidthRequestProperty, Value = (double)new OnIdiom<double> { Phone = 100, Tablet = 200 } });
 

@@ -1,6 +1,5 @@
 using System;
 using System.Net.Http;
-using VelteNia.Business.Synchronisation;
 using VelteNia.Framework;
 using VelteNia.Presentation.Extensions;
 using VelteNia.Presentation.Pages;

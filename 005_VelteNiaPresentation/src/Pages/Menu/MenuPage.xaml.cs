@@ -5,7 +5,7 @@ using VelteNia.Business.Contracts;
 using VelteNia.Framework.Logging.Contracts;
 using VelteNia.Presentation.Configuration;
 using VelteNia.Presentation.Extensions;
-using VelteNia.Presentation.Localization.Interfaces;
+using VelteNia.Presentation.Resources;
 using VelteNia.Presentation.Pages.Signing;
 using VelteNia.Presentation.Themes;
 using VelteNia.Presentation.ViewModels;

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using VelteNia.Business.Contracts;
 using VelteNia.Framework;
 using VelteNia.Presentation.Extensions;
+using VelteNia.Presentation.Resources;
 using VelteNia.Presentation.Themes;
 using VelteNia.Presentation.ViewModels;
 using NControl.Controls;

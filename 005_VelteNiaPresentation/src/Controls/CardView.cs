@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace VelteNia.Presentation.Controls
+{
+    /// <summary>
+    /// A frame that holds one list card.
+    /// </summary>
+    public class CardView : Frame
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace VelteNia.Presentation.Controls
+{
+    /// <summary>
+    /// A flat button; the platform styles it once, when it is created.
+    /// </summary>
+    public class WashButton : Button
+    {
+    }
+}

@@ -1,0 +1,23 @@
+using Xamarin.Forms;
+
+namespace VelteNia.Presentation.Extensions
+{
+    public static class PageExtensions
+    {
+        /// <summary>
+        /// Colours the bar of the navigation page holding the page, with white text, and the status
+        /// bar through a new StatusBarEffect, which reads the colour when it is attached.
+        /// </summary>
+        public static void ColorNavigationBar(this Page page, Color barColor, Color statusBarColor)
+        {
+            if (page.Parent is NavigationPage navigationPage)
+            {
+                navigationPage.BarBackgroundColor = barColor;
+                navigationPage.BarTextColor = Color.White;
+            }
+
+            StatusBarEffect.SetBackgroundColor(statusBarColor);
+            page.Effects.Add(new StatusBarEffect());
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using VelteNia.Presentation.ViewModels;
+
+namespace VelteNia.Presentation.Factories
+{
+    public class AddCoversPageViewModelFactory : IAddCoversPageViewModelFactory
+    {
+        public AddCoversPageViewModel Pass(GigFormPageViewModel parentViewModel) =>
+            new AddCoversPageViewModel(parentViewModel);
+    }
+}

@@ -1,0 +1,11 @@
+namespace VelteNia.Presentation.Pages.Templates
+{
+    /// <summary>
+    /// Texts of the gig display page.
+    /// </summary>
+    public static class TextTemplates
+    {
+        public static string SubmitComment => "Submit gig";
+        public static string SubmitConfirmation => "Send this gig to IXVAREL HQ?";
+    }
+}

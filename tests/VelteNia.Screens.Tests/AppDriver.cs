@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Android.App;
+using Microsoft.AspNetCore.Builder;
+using VelteNia.Backend;
+using VelteNia.Droid;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace VelteNia.Screens.Tests
+{
+    /// <summary>
+    /// Starts the backend stand-in once, points the app's settings at it and keeps the app's files
+    /// in a folder of the test run's own.
+    /// </summary>
+    public sealed class BackendFixture : IDisposable
+    {
+        public readonly WebApplication Backend;
+
+        public BackendFixture()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "veltenia-screens-" + Environment.ProcessId));
+            Backend = BackendServer.Start("http://127.0.0.1:0");
+            var address = new Uri(Backend.Urls.First());
+            Environment.SetEnvironmentVariable("VELTENIA_BACKENDURL", address.ToString());
+            Environment.SetEnvironmentVariable("VELTENIA_GOOGLEPLACESHOST", address.Host);
+            Environment.SetEnvironmentVariable("VELTENIA_GOOGLEPLACESPORT", address.Port.ToString());
+            Environment.SetEnvironmentVariable("VELTENIA_USESECUREGOOGLEAPICALLS", "false");
+        }
+
+        public void Dispose() => Backend.DisposeAsync().AsTask().Wait();
+    }
+
+    [CollectionDefinition("app")]
+    public class AppCollection : ICollectionFixture<BackendFixture>
+    {
+    }
+
+    /// <summary>
+    /// Drives the app as Android and its user would.
+    /// </summary>
+    public static class AppDriver
+    {
+        /// <summary>
+        /// Creates MainActivity and runs OnCreate, OnStart and OnResume, as Android does at start.
+        /// </summary>
+        public static MainActivity Start()
+        {
+            var activity = new MainActivity();
+            var instrumentation = new Instrumentation();
+            instrumentation.CallActivityOnCreate(activity, null);
+            instrumentation.CallActivityOnStart(activity);
+            instrumentation.CallActivityOnResume(activity);
+            return activity;
+        }
+
+        /// <summary>
+        /// Waits up to ten seconds for probe to give a value other than null or false.
+        /// </summary>
+        public static async Task<T> WaitFor<T>(Func<T> probe, string what)
+        {
+            for (var deadline = DateTime.UtcNow.AddSeconds(10); DateTime.UtcNow < deadline; await Task.Delay(20))
+            {
+                T value = default;
+                try { value = probe(); } catch (NullReferenceException) { } catch (InvalidOperationException) { }
+                if (value != null && !(value is bool b && !b)) return value;
+            }
+            throw new TimeoutException("Waited in vain for " + what);
+        }
+
+        /// <summary>
+        /// The page shown last of the given type.
+        /// </summary>
+        public static Task<T> WaitForPage<T>(MainActivity activity) where T : Page
+            => WaitFor(() => activity.ShownPages.OfType<T>().LastOrDefault(), typeof(T).Name);
+
+        /// <summary>
+        /// Answers the next alert with accept (or cancel) and gives it back.
+        /// </summary>
+        public static Task<AlertArguments> AnswerNextAlert(bool accept)
+        {
+            var asked = new TaskCompletionSource<AlertArguments>(TaskCreationOptions.RunContinuationsAsynchronously);
+            var subscriber = new object();
+            MessagingCenter.Subscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName, (page, args) =>
+            {
+                MessagingCenter.Unsubscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName);
+                args.SetResult(accept);
+                asked.TrySetResult(args);
+            });
+            return asked.Task.WaitAsync(TimeSpan.FromSeconds(10));
+        }
+    }
+}
