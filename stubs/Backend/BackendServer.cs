@@ -65,6 +65,11 @@ namespace VelteNia.Backend
     {
         public List<SeedUser> Users;
         public List<Country> Countries;
+        /// <summary>
+        /// The place lookup's country code for each country whose TypeCode differs from it; the app
+        /// asks for a country by either.
+        /// </summary>
+        public Dictionary<string, string> GoogleTypeCodes;
         public List<GigPerformanceType> PerformanceTypes;
         /// <summary>
         /// "MM-ddTHH:mm" in Irish time, every year.
@@ -136,7 +141,7 @@ namespace VelteNia.Backend
             var id = Query(request, "id");
             var name = Query(request, "name");
             if (id != null) return Found(seed.Countries.FirstOrDefault(c => c.Id.ToString() == id), "Country " + id);
-            if (name != null) return Found(seed.Countries.FirstOrDefault(c => c.TypeCode == name), "Country " + name);
+            if (name != null) return Found(seed.Countries.FirstOrDefault(c => c.TypeCode == name || c.TypeCode == seed.GoogleTypeCodes.GetValueOrDefault(name)), "Country " + name);
             return Json(seed.Countries);
         }
 

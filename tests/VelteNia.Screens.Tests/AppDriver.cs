@@ -46,6 +46,8 @@ namespace VelteNia.Screens.Tests
     /// </summary>
     public static class AppDriver
     {
+        private static readonly System.Collections.Generic.List<object> Answering = new System.Collections.Generic.List<object>();
+
         /// <summary>
         /// Creates MainActivity and runs OnCreate, OnStart and OnResume, as Android does at start.
         /// </summary>
@@ -86,12 +88,17 @@ namespace VelteNia.Screens.Tests
         {
             var asked = new TaskCompletionSource<AlertArguments>(TaskCreationOptions.RunContinuationsAsynchronously);
             var subscriber = new object();
-            MessagingCenter.Subscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName, (page, args) =>
+            Action<Page, AlertArguments> answer = null;
+            answer = (page, args) =>
             {
                 MessagingCenter.Unsubscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName);
+                lock (Answering) Answering.Remove(answer);
                 args.SetResult(accept);
                 asked.TrySetResult(args);
-            });
+            };
+            // MessagingCenter holds subscribers and handlers weakly: keep this one until it answers.
+            lock (Answering) Answering.Add(answer);
+            MessagingCenter.Subscribe(subscriber, Page.AlertSignalName, answer);
             return asked.Task.WaitAsync(TimeSpan.FromSeconds(10));
         }
     }

@@ -6,7 +6,7 @@ namespace VelteNia.Resources
     public static class AppText
     {
         public static string ActionCannotBeUndo => "This action cannot be undone.";
-        public static string AreYouSure => "Are you sure?";
+        public static string AreYouSure => "Are you sure you want to delete '";
         public static string DeleteGigFailed => "The gig could not be deleted.";
         public static string LoadGigsFailed => "The gigs could not be loaded.";
         public static string OpenGigFailed => "The gig could not be opened.";

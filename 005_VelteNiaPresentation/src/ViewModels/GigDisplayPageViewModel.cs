@@ -74,6 +74,8 @@ namespace VelteNia.Presentation.ViewModels
 
                 switch (pageMode)
                 {
+                    case PageMode.New:
+                    case PageMode.Repeat:
                     case PageMode.Create:
 
                         SubmitButtonIsVisible.Value    = true;
@@ -81,6 +83,7 @@ namespace VelteNia.Presentation.ViewModels
                         SubmitButtonRowHeight.Value    = buttonRowHeight;
                         break;
 
+                    case PageMode.Edit:
                     case PageMode.Update:
 
                         SubmitButtonIsVisible.Value    = true;
@@ -179,11 +182,14 @@ namespace VelteNia.Presentation.ViewModels
 
                 switch (Mode)
                 {
+                    case PageMode.New:
+                    case PageMode.Repeat:
                     case PageMode.Create :
 
                         gig = await _gigService.Add(Gig.Value);
                         break;
 
+                    case PageMode.Edit:
                     case PageMode.Update:
 
                         gig = await _gigService.Update(Gig.Value);

@@ -21,6 +21,7 @@ namespace VelteNia.Presentation.Pages.Gigs
             InitializeComponent();
             MarkItExtended();
             ListIt();
+            ListView.ItemTemplate = CreateWorkCellTemplate();
             ListView.ItemSelected += ListViewItemSelected;
         }
 

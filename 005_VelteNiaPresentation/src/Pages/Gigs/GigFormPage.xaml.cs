@@ -76,6 +76,10 @@ namespace VelteNia.Presentation.Pages.Gigs
 				viewModel.Works.Clear();
 				viewModel.Works.AddRange(viewModel.Gig.Value.SetList.Works);
 
+				// An edited or copied gig's place is pinned, or its venue marked unlisted, once loaded.
+				if (!_pageFinishedLoading && viewModel.Mode != PageMode.New)
+					AddPinForGigLocationAndMoveToIt();
+
 				// Venue changes are allowed to move the map only from this point on.
 				_pageFinishedLoading = true;
 			}

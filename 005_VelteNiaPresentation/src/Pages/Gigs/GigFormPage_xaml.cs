@@ -35,6 +35,8 @@ namespace VelteNia.Presentation.Pages.Gigs
                 BindingContext = vm;
 
                 InitializeComponent();
+                WorksListView.ItemTemplate = CreateWorkCellTemplate();
+                LocationPredictionsList.ItemTemplate = CreateDetailTextCellTemplate(nameof(GooglePlacePrediction.Name), nameof(GooglePlacePrediction.Description), "SecondaryTextColor");
 
                 // Remove text for back button on next page
                 NavigationPage.SetBackButtonTitle(this, AppResources.back);
@@ -198,7 +200,7 @@ namespace VelteNia.Presentation.Pages.Gigs
             {
                 // Since the property watcher could be on the venue name or just state this will ensure
                 // the method gets invoked only for venue name changes
-                if (e.PropertyName == nameof(ViewModel.Gig.Value.Venue.Name))
+                if (e.PropertyName == nameof(VenueName.Text))
                 {
                     // If the venue name was updated & not from a Google Places selection (which
                     // updates the same property) then grab new location predicitions

@@ -21,6 +21,8 @@ namespace VelteNia.Presentation.Pages.Menu
         {
             Title = title;
             InitializeComponent();
+            // The header shows the page's title: the user's name, which the menu sets.
+            headerLabel.SetBinding(Label.TextProperty, new Binding(nameof(Title), source: this));
 
             agt = firstCountLabel;
             agu = secondCountLabel;
