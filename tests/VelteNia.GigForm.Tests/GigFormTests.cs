@@ -111,7 +111,7 @@ namespace VelteNia.GigForm.Tests
             var asked = new List<T>();
             var done = new TaskCompletionSource<T[]>(TaskCreationOptions.RunContinuationsAsynchronously);
             var subscriber = new object();
-            MessagingCenter.Subscribe<Page, T>(subscriber, signal, (page, args) =>
+            Subscribe<T>(subscriber, signal, (page, args) =>
             {
                 asked.Add(args);
                 if (asked.Count == answers.Length) MessagingCenter.Unsubscribe<Page, T>(subscriber, signal);

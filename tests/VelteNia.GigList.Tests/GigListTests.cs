@@ -371,8 +371,8 @@ namespace VelteNia.Screens.Tests
                     done.TrySetResult(asked);
                 }
             }
-            MessagingCenter.Subscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName, (p, a) => Next<bool>(a.Title + " | " + a.Message, a.SetResult));
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(subscriber, Page.ActionSheetSignalName, (p, a) => Next<string>(a.Title, a.SetResult));
+            Subscribe<AlertArguments>(subscriber, Page.AlertSignalName, (p, a) => Next<bool>(a.Title + " | " + a.Message, a.SetResult));
+            Subscribe<ActionSheetArguments>(subscriber, Page.ActionSheetSignalName, (p, a) => Next<string>(a.Title, a.SetResult));
             return done.Task.WaitAsync(TimeSpan.FromSeconds(10));
         }
 

@@ -46,7 +46,7 @@ namespace VelteNia.Screens.Tests
     /// </summary>
     public static class AppDriver
     {
-        private static readonly System.Collections.Generic.List<object> Answering = new System.Collections.Generic.List<object>();
+        private static readonly System.Collections.Generic.List<object> Kept = new System.Collections.Generic.List<object>();
 
         /// <summary>
         /// Creates MainActivity and runs OnCreate, OnStart and OnResume, as Android does at start.
@@ -82,23 +82,28 @@ namespace VelteNia.Screens.Tests
             => WaitFor(() => activity.ShownPages.OfType<T>().LastOrDefault(), typeof(T).Name);
 
         /// <summary>
+        /// Subscribes to an alert or action sheet signal. MessagingCenter holds subscribers and
+        /// handlers only weakly, so the handler (and the subscriber it names) is kept for the run.
+        /// </summary>
+        public static void Subscribe<TArgs>(object subscriber, string signal, Action<Page, TArgs> handler)
+        {
+            lock (Kept) Kept.Add(handler);
+            MessagingCenter.Subscribe(subscriber, signal, handler);
+        }
+
+        /// <summary>
         /// Answers the next alert with accept (or cancel) and gives it back.
         /// </summary>
         public static Task<AlertArguments> AnswerNextAlert(bool accept)
         {
             var asked = new TaskCompletionSource<AlertArguments>(TaskCreationOptions.RunContinuationsAsynchronously);
             var subscriber = new object();
-            Action<Page, AlertArguments> answer = null;
-            answer = (page, args) =>
+            Subscribe<AlertArguments>(subscriber, Page.AlertSignalName, (page, args) =>
             {
                 MessagingCenter.Unsubscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName);
-                lock (Answering) Answering.Remove(answer);
                 args.SetResult(accept);
                 asked.TrySetResult(args);
-            };
-            // MessagingCenter holds subscribers and handlers weakly: keep this one until it answers.
-            lock (Answering) Answering.Add(answer);
-            MessagingCenter.Subscribe(subscriber, Page.AlertSignalName, answer);
+            });
             return asked.Task.WaitAsync(TimeSpan.FromSeconds(10));
         }
     }

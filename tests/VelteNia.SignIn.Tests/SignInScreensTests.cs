@@ -294,8 +294,6 @@ namespace VelteNia.SignIn.Tests
             list.NotifyRowTapped(list.ItemsSource.Cast<MasterPageItem>().ToList().FindIndex(item => item.Title == menuItem), null);
         }
 
-        static Delegate Answering;
-
         /// <summary>
         /// Answers the next alert titled title (others stay unanswered).
         /// </summary>
@@ -303,15 +301,13 @@ namespace VelteNia.SignIn.Tests
         {
             var asked = new TaskCompletionSource<AlertArguments>(TaskCreationOptions.RunContinuationsAsynchronously);
             var subscriber = new object();
-            // MessagingCenter holds its subscribers weakly: this keeps the answer alive until used.
-            Answering = (Action<Page, AlertArguments>)((page, args) =>
+            Subscribe<AlertArguments>(subscriber, Page.AlertSignalName, (page, args) =>
             {
                 if (args.Title != title) return;
                 MessagingCenter.Unsubscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName);
                 args.SetResult(accept);
                 asked.TrySetResult(args);
             });
-            MessagingCenter.Subscribe(subscriber, Page.AlertSignalName, (Action<Page, AlertArguments>)Answering);
             return asked.Task.WaitAsync(TimeSpan.FromSeconds(10));
         }
 
@@ -319,13 +315,12 @@ namespace VelteNia.SignIn.Tests
         {
             var asked = new TaskCompletionSource<ActionSheetArguments>(TaskCreationOptions.RunContinuationsAsynchronously);
             var subscriber = new object();
-            Answering = (Action<Page, ActionSheetArguments>)((page, args) =>
+            Subscribe<ActionSheetArguments>(subscriber, Page.ActionSheetSignalName, (page, args) =>
             {
                 MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(subscriber, Page.ActionSheetSignalName);
                 args.SetResult(button);
                 asked.TrySetResult(args);
             });
-            MessagingCenter.Subscribe(subscriber, Page.ActionSheetSignalName, (Action<Page, ActionSheetArguments>)Answering);
             return asked.Task.WaitAsync(TimeSpan.FromSeconds(10));
         }
 
