@@ -59,10 +59,23 @@ namespace Android.App
             IsFinishing = true;
         }
 
-        internal void PerformCreate(Bundle savedInstanceState) => Xamarin.Forms.MainThreadContext.Run(() => OnCreate(savedInstanceState));
-        internal void PerformStart() => Xamarin.Forms.MainThreadContext.Run(OnStart);
-        internal void PerformResume() => Xamarin.Forms.MainThreadContext.Run(OnResume);
-        internal void PerformPause() => Xamarin.Forms.MainThreadContext.Run(OnPause);
+        /// <summary>Runs action on the main thread: at once when called there, else after the work queued there before it.</summary>
+        public void RunOnUiThread(Action action)
+        {
+            if (Looper.MainLooper.IsCurrentThread)
+            {
+                action();
+            }
+            else
+            {
+                Looper.MainLooper.Post(action);
+            }
+        }
+
+        internal void PerformCreate(Bundle savedInstanceState) => Looper.MainLooper.Send(() => OnCreate(savedInstanceState));
+        internal void PerformStart() => Looper.MainLooper.Send(OnStart);
+        internal void PerformResume() => Looper.MainLooper.Send(OnResume);
+        internal void PerformPause() => Looper.MainLooper.Send(OnPause);
     }
 
     /// <summary>Calls an activity's lifecycle methods on the main thread, as the system does when it runs an activity.</summary>

@@ -1,6 +1,6 @@
 // Stand-in for Forms.Init and the platform services of Xamarin.Forms.Platform.Android (which exists
-// only on a device). Headless: the "main thread" is whichever thread asks (work is run at once,
-// under a UI synchronization context, so UI code runs in a fixed order), timers are real timers,
+// only on a device). Headless: the main thread is the main Looper's (Android.OS.cs), to which
+// BeginInvokeOnMainThread, the timers (real timers) and the animation ticker post their work,
 // the screen is a 360 x 640 phone at one pixel per unit, text is measured from its length and font
 // size, and the app's properties are kept in a file in the app's files folder.
 using System;
@@ -68,7 +68,7 @@ namespace Xamarin.Forms
     {
         private static readonly HttpClient Http = new HttpClient();
 
-        public bool IsInvokeRequired => false;
+        public bool IsInvokeRequired => !Looper.MainLooper.IsCurrentThread;
 
         public OSAppTheme RequestedTheme => OSAppTheme.Unspecified;
 
@@ -76,7 +76,7 @@ namespace Xamarin.Forms
 
         public void BeginInvokeOnMainThread(Action action)
         {
-            MainThreadContext.Run(action);
+            Looper.MainLooper.Post(action);
         }
 
         public Ticker CreateTicker() => new TimerTicker();
@@ -140,11 +140,9 @@ namespace Xamarin.Forms
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
             Timer timer = null;
-            timer = new Timer(_ =>
+            timer = new Timer(_ => Looper.MainLooper.Post(() =>
             {
-                bool again = false;
-                MainThreadContext.Run(() => again = callback());
-                if (again)
+                if (callback())
                 {
                     timer.Change(interval, Timeout.InfiniteTimeSpan);
                 }
@@ -152,7 +150,7 @@ namespace Xamarin.Forms
                 {
                     timer.Dispose();
                 }
-            }, null, Timeout.InfiniteTimeSpan, Timeout.InfiniteTimeSpan);
+            }), null, Timeout.InfiniteTimeSpan, Timeout.InfiniteTimeSpan);
             timer.Change(interval, Timeout.InfiniteTimeSpan);
         }
 
@@ -226,31 +224,16 @@ namespace Xamarin.Forms
     }
 
     /// <summary>
-    /// The app's main thread, headless: work sent or posted to it runs at once, on the thread that
-    /// asks, with this context current (so the UI code it runs finds a UI context, as on a device,
-    /// and what it awaits comes back here). Everything the platform runs for the app runs through it.
+    /// The main thread's synchronization context, current on it: what the app awaits there comes
+    /// back through the main Looper's queue, after the work in hand, as on a device.
     /// </summary>
     internal sealed class MainThreadContext : SynchronizationContext
     {
-        private static readonly MainThreadContext Instance = new MainThreadContext();
+        internal static readonly MainThreadContext Instance = new MainThreadContext();
 
-        public static void Run(Action action)
-        {
-            var previous = Current;
-            SetSynchronizationContext(Instance);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                SetSynchronizationContext(previous);
-            }
-        }
+        public override void Post(SendOrPostCallback d, object state) => Looper.MainLooper.Post(() => d(state));
 
-        public override void Post(SendOrPostCallback d, object state) => Run(() => d(state));
-
-        public override void Send(SendOrPostCallback d, object state) => Run(() => d(state));
+        public override void Send(SendOrPostCallback d, object state) => Looper.MainLooper.Send(() => d(state));
 
         public override SynchronizationContext CreateCopy() => this;
     }
@@ -271,7 +254,7 @@ namespace Xamarin.Forms
                     return;
                 }
                 _clock.Restart();
-                _timer = new Timer(_ => Tick(), null, 16, 16);
+                _timer = new Timer(_ => Looper.MainLooper.Post(Tick), null, 16, Timeout.Infinite);
             }
         }
 
@@ -284,17 +267,23 @@ namespace Xamarin.Forms
             }
         }
 
+        /// <summary>A frame, on the main thread; the next is due 16 ms after it.</summary>
         private void Tick()
         {
             lock (_gate)
             {
-                if (_timer == null)
+                var timer = _timer;
+                if (timer == null)
                 {
                     return;
                 }
                 var step = _clock.ElapsedMilliseconds;
                 _clock.Restart();
-                MainThreadContext.Run(() => SendSignals((int)step));
+                SendSignals((int)step);
+                if (_timer == timer)
+                {
+                    timer.Change(16, Timeout.Infinite);
+                }
             }
         }
     }

@@ -76,7 +76,7 @@ namespace Xamarin.Forms.Platform.Android
         public override void OnBackPressed()
         {
             bool handled = false;
-            MainThreadContext.Run(() => handled = _platform != null && _platform.SendBackButtonPressed());
+            Looper.MainLooper.Send(() => handled = _platform != null && _platform.SendBackButtonPressed());
             if (!handled)
             {
                 base.OnBackPressed();

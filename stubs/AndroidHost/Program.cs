@@ -1,11 +1,12 @@
 // Stands in for Android's part in starting the app (there is no device here): it starts the backend
 // and Places stand-in, points the app's settings at it, creates MainActivity and drives OnCreate,
-// OnStart and OnResume as Android would, then keeps running, printing each page and alert the app
-// shows, until Ctrl+C or the activity finishes.
+// OnStart and OnResume as Android would, then runs the app's main thread on the process's main
+// thread, printing each page and alert the app shows, until Ctrl+C or the activity finishes.
 using System;
 using System.Linq;
 using System.Threading;
 using Android.App;
+using Android.OS;
 using VelteNia.Backend;
 using VelteNia.Droid;
 
@@ -24,9 +25,9 @@ namespace VelteNia.AndroidHost
                 Environment.SetEnvironmentVariable("VELTENIA_GOOGLEPLACESPORT", address.Port.ToString());
                 Environment.SetEnvironmentVariable("VELTENIA_USESECUREGOOGLEAPICALLS", "false");
 
-                var stop = new ManualResetEventSlim();
-                Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };
-                backend.Lifetime.ApplicationStopping.Register(stop.Set);
+                Looper.PrepareMainLooper();
+                Console.CancelKeyPress += (sender, e) => { e.Cancel = true; Looper.MainLooper.Quit(); };
+                backend.Lifetime.ApplicationStopping.Register(Looper.MainLooper.Quit);
 
                 var activity = new MainActivity();
                 var instrumentation = new Instrumentation();
@@ -34,8 +35,9 @@ namespace VelteNia.AndroidHost
                 instrumentation.CallActivityOnStart(activity);
                 instrumentation.CallActivityOnResume(activity);
 
-                while (!stop.Wait(500) && !activity.IsFinishing)
+                using (new Timer(_ => { if (activity.IsFinishing) Looper.MainLooper.Quit(); }, null, 500, 500))
                 {
+                    Looper.Loop();
                 }
             }
         }

@@ -37,8 +37,13 @@ namespace Microsoft.WindowsAzure.MobileServices
             return SendAsync<U>(apiName, JsonConvert.SerializeObject(body), method, parameters);
         }
 
+        /// <summary>
+        /// The answer never comes back within the call, as over a phone's network (a backend on this
+        /// machine can answer before the call returns): the request goes out after the work in hand.
+        /// </summary>
         private async Task<T> SendAsync<T>(string apiName, string json, HttpMethod method, IDictionary<string, string> parameters)
         {
+            await Task.Yield();
             var address = new Uri(MobileAppUri, "api/" + apiName.TrimStart('/')).ToString();
             if (parameters != null && parameters.Count > 0)
             {

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
@@ -24,39 +23,6 @@ using static VelteNia.Screens.Tests.AppDriver;
 
 namespace VelteNia.GigForm.Tests
 {
-    // Runs a test on one thread to which what the app awaits comes back, as a phone's main thread
-    // does, so no two parts of the app's screen code run at once.
-    sealed class UiThread : SynchronizationContext
-    {
-        private readonly BlockingCollection<(SendOrPostCallback, object)> _queue = new BlockingCollection<(SendOrPostCallback, object)>();
-
-        public override void Post(SendOrPostCallback d, object state)
-        {
-            try { _queue.Add((d, state)); }
-            catch (InvalidOperationException) { ThreadPool.QueueUserWorkItem(_ => d(state)); }
-        }
-
-        public override SynchronizationContext CreateCopy() => this;
-
-        public static void Run(Func<Task> test)
-        {
-            var thread = new UiThread();
-            var previous = Current;
-            SetSynchronizationContext(thread);
-            try
-            {
-                var task = test();
-                task.ContinueWith(_ => thread._queue.CompleteAdding(), TaskScheduler.Default);
-                foreach (var (callback, state) in thread._queue.GetConsumingEnumerable()) callback(state);
-                task.GetAwaiter().GetResult();
-            }
-            finally
-            {
-                SetSynchronizationContext(previous);
-            }
-        }
-    }
-
     [Collection("app")]
     public class GigFormTests
     {
@@ -133,11 +99,11 @@ namespace VelteNia.GigForm.Tests
         }
 
         // Agrees to the statement, then submits.
-        static void Submit(GigDisplayPage display)
+        static async Task Submit(GigDisplayPage display)
         {
             var statement = One<Label>(display, l => l.GestureRecognizers.Any());
             ((TapGestureRecognizer)statement.GestureRecognizers.Single()).SendTapped(statement);
-            Tap(One<Button>(display));
+            Tap(await WaitFor(() => One<Button>(display, b => b.IsEnabled), "Submit enabled"));
         }
 
         static async Task PickPlace(GigFormPage form, GigFormPageViewModel vm)
@@ -189,7 +155,7 @@ namespace VelteNia.GigForm.Tests
         }
 
         [Fact]
-        public void NewGigOpensForAddingWithDefaultsAndADateToPick() => UiThread.Run(async () =>
+        public Task NewGigOpensForAddingWithDefaultsAndADateToPick() => OnMain(async () =>
         {
             var (_, form, vm) = await NewGig();
 
@@ -199,7 +165,7 @@ namespace VelteNia.GigForm.Tests
         });
 
         [Fact]
-        public void AVenueIsFoundPinnedAndClearedOrTypedUnlisted() => UiThread.Run(async () =>
+        public Task AVenueIsFoundPinnedAndClearedOrTypedUnlisted() => OnMain(async () =>
         {
             var (_, form, vm) = await NewGig();
             var map = form.FindByName<Map>("VenueMap");
@@ -207,9 +173,10 @@ namespace VelteNia.GigForm.Tests
 
             await PickPlace(form, vm);
             Assert.Equal(("The Lantern Rooms", "stub-place-001", true), (map.Pins.Single().Label, vm.Gig.Value.Venue.GooglePlaceId, clear.IsVisible));
-            Assert.StartsWith("The Lantern Rooms, ", form.FindByName<FloatingLabelControl>("VenueName").Text);
+            await WaitFor(() => form.FindByName<FloatingLabelControl>("VenueName").Text.StartsWith("The Lantern Rooms, "), "the place's name in the finder");
 
             Tap(clear);
+            await WaitFor(() => !clear.IsVisible, "the venue cleared");
             Assert.Equal((0, 53.4, null, false), (map.Pins.Count, map.VisibleRegion.Center.Latitude, vm.Gig.Value.Venue.GooglePlaceDetail, clear.IsVisible));
 
             form.FindByName<Switch>("UnlistedVenueSwitch").IsToggled = true;
@@ -219,11 +186,12 @@ namespace VelteNia.GigForm.Tests
         });
 
         [Fact]
-        public void ACountryIsSearchedAndPicked() => UiThread.Run(async () =>
+        public Task ACountryIsSearchedAndPicked() => OnMain(async () =>
         {
             var (activity, form, vm) = await NewGig();
 
             await PickCountry(activity, form, "United States");
+            await WaitFor(() => form.FindByName<Button>("CountryButton").Text == "United States", "the country shown");
 
             var countries = (CountryListPageViewModel)activity.ShownPages.OfType<CountryListPage>().Last().BindingContext;
             Assert.Equal(new[] { "United Kingdom", "United States" }, countries.Countries.Select(c => c.Name));
@@ -231,17 +199,18 @@ namespace VelteNia.GigForm.Tests
         });
 
         [Fact]
-        public void APerformanceTypeIsSetOnTheGig() => UiThread.Run(async () =>
+        public Task APerformanceTypeIsSetOnTheGig() => OnMain(async () =>
         {
             var (_, form, vm) = await NewGig();
 
             One<Picker>(form).SelectedIndex = 2;
+            await WaitFor(() => vm.Gig.Value.PerformanceType, "the type set");
 
             Assert.Equal(("Festival", 3), (vm.Gig.Value.PerformanceType.Type, vm.Gig.Value.PerformanceTypeTypeNo));
         });
 
         [Fact]
-        public void SongsAreSearchedToggledAndPutInTheSetListWithTheCovers() => UiThread.Run(async () =>
+        public Task SongsAreSearchedToggledAndPutInTheSetListWithTheCovers() => OnMain(async () =>
         {
             var (activity, form, vm) = await NewGig();
             vm.Gig.Value.SetList.Works.Add(new Work { Title = "A COVER", IntrayWork = true });
@@ -252,7 +221,7 @@ namespace VelteNia.GigForm.Tests
         });
 
         [Fact]
-        public void CoversAreAddedUpperCasedAndRemovedOnlyWhenConfirmed() => UiThread.Run(async () =>
+        public Task CoversAreAddedUpperCasedAndRemovedOnlyWhenConfirmed() => OnMain(async () =>
         {
             var (activity, form, vm) = await NewGig();
             Tap(form, "Add covers");
@@ -261,9 +230,10 @@ namespace VelteNia.GigForm.Tests
             var add = One<Button>(page, b => b.Text == "Add Cover");
 
             page.FindByName<FloatingLabelControl>("_songTitleEntry").Text = "  raglan road ";
+            await Task.Delay(100);
             Assert.False(add.IsEnabled);
             page.FindByName<FloatingLabelControl>("_composerCaeEntry").Text = "00598765432";
-            Assert.True(add.IsEnabled);
+            await WaitFor(() => add.IsEnabled, "Add Cover enabled");
             Tap(add);
             Assert.Equal("RAGLAN ROAD", covers.Covers.Single().Title);
             Assert.Equal("RAGLAN ROAD", vm.Gig.Value.SetList.Works.Single().Title);
@@ -280,7 +250,7 @@ namespace VelteNia.GigForm.Tests
         });
 
         [Fact]
-        public void SubmitChecksEachFieldInTurn() => UiThread.Run(async () =>
+        public Task SubmitChecksEachFieldInTurn() => OnMain(async () =>
         {
             var (activity, form, vm) = await NewGig();
 
@@ -303,7 +273,7 @@ namespace VelteNia.GigForm.Tests
         });
 
         [Fact]
-        public void AValidNewGigIsShownThenAddedOnTheBackend() => UiThread.Run(async () =>
+        public Task AValidNewGigIsShownThenAddedOnTheBackend() => OnMain(async () =>
         {
             var (activity, form, vm) = await NewGig();
             await PickPlace(form, vm);
@@ -323,14 +293,14 @@ namespace VelteNia.GigForm.Tests
             Assert.Equal(new[] { "Danny Boy", "Molly Malone" }, gig.SetList.Works.Select(w => w.Title));
 
             var alerts = AnswerAlerts(true, true);
-            Submit(display);
+            await Submit(display);
             Assert.Equal("IXVAREL HQ Itinerary", (await alerts)[1].Title);
             var stored = await BackendGig(g => g.PerformingAs == "Form Test Trio");
             Assert.Equal((day.AddHours(21.5), "stub-place-001", GigStatus.Pending), (stored.PerfDate, stored.Venue.GooglePlaceId, stored.Status));
         });
 
         [Fact]
-        public void EditOpensWithTheGigsValuesAndSavesOnTheBackend() => UiThread.Run(async () =>
+        public Task EditOpensWithTheGigsValuesAndSavesOnTheBackend() => OnMain(async () =>
         {
             var (activity, form, vm, gig) = await FromList(copy: false);
 
@@ -342,13 +312,13 @@ namespace VelteNia.GigForm.Tests
             Tap(form, vm.SubmitButtonText.Value);
             var display = await WaitForPage<GigDisplayPage>(activity);
             var alerts = AnswerAlerts(true, true);
-            Submit(display);
+            await Submit(display);
             Assert.Equal("IXVAREL HQ Itinerary", (await alerts)[1].Title);
             Assert.Equal(gig.Id, (await BackendGig(g => g.PerformingAs == "Form Test Edited")).Id);
         });
 
         [Fact]
-        public void CopyOpensAsANewGigFromTheOldOne() => UiThread.Run(async () =>
+        public Task CopyOpensAsANewGigFromTheOldOne() => OnMain(async () =>
         {
             var (_, form, vm, gig) = await FromList(copy: true);
 
@@ -357,7 +327,43 @@ namespace VelteNia.GigForm.Tests
         });
 
         [Fact]
-        public void BackWithNothingEnteredJustGoesBack() => UiThread.Run(async () =>
+        public Task TheFormOpensAgainAndAgainWithNoAlertAndAnEditedGigsTypePicked() => OnMain(async () =>
+        {
+            var (activity, home) = await SignIn();
+            var alerts = new List<string>();
+            Subscribe<AlertArguments>(alerts, Page.AlertSignalName, (page, args) =>
+            {
+                // The menu's CAE numbers page cannot build its rows (CAECell's strings are hidden).
+                if (args.Title != "The CAE numbers could not be loaded") alerts.Add(args.Title + " | " + args.Message);
+            });
+            async Task<GigFormPage> Open(Action open)
+            {
+                var shown = activity.ShownPages.Count;
+                open();
+                var form = await WaitFor(() => activity.ShownPages.Skip(shown).OfType<GigFormPage>().LastOrDefault(), "the form");
+                await WaitFor(() => ((GigFormPageViewModel)form.BindingContext).GigPerformanceTypes.Count > 0, "the performance types");
+                return form;
+            }
+
+            for (var i = 0; i < 30; i++)
+            {
+                await (await Open(() => ((HomePageViewModel)home.BindingContext).NewGigCommand.Execute())).Navigation.PopAsync();
+            }
+            ((HomePageViewModel)home.BindingContext).MyGigsCommand.Execute();
+            var list = (GigListPageViewModel)(await WaitForPage<GigListPage>(activity)).BindingContext;
+            var gig = await WaitFor(() => list.Gigs.FirstOrDefault(g => g.IsEditable), "a Pending gig");
+            for (var i = 0; i < 30; i++)
+            {
+                var form = await Open(() => list.UpdateGigCommand.Execute(gig));
+                await WaitFor(() => (One<Picker>(form).SelectedItem as GigPerformanceType)?.TypeNo == gig.PerformanceTypeTypeNo, "the gig's type picked");
+                await form.Navigation.PopAsync();
+            }
+            MessagingCenter.Unsubscribe<Page, AlertArguments>(alerts, Page.AlertSignalName);
+            Assert.Empty(alerts);
+        });
+
+        [Fact]
+        public Task BackWithNothingEnteredJustGoesBack() => OnMain(async () =>
         {
             var (activity, form, _) = await NewGig();
 
@@ -367,7 +373,7 @@ namespace VelteNia.GigForm.Tests
         });
 
         [Fact]
-        public void BackWithValuesAsksThenSavesOrDiscards() => UiThread.Run(async () =>
+        public Task BackWithValuesAsksThenSavesOrDiscards() => OnMain(async () =>
         {
             var (activity, form, vm) = await NewGig();
             Entry(form, "Performing as").Text = "Someone";
@@ -385,7 +391,7 @@ namespace VelteNia.GigForm.Tests
         });
 
         [Fact]
-        public void DiscardInEditModeRestoresTheGig() => UiThread.Run(async () =>
+        public Task DiscardInEditModeRestoresTheGig() => OnMain(async () =>
         {
             var (activity, form, vm, gig) = await FromList(copy: false);
             Entry(form, "Performing as").Text = "Changed";

@@ -43,7 +43,7 @@ namespace VelteNia.Screens.Tests
         }
 
         [Fact]
-        public async Task MyGigsListsEveryGigHeldWithItsPlace()
+        public Task MyGigsListsEveryGigHeldWithItsPlace() => OnMain(async () =>
         {
             var (_, page, vm) = await OpenMyGigs(await SignIn());
             var held = await Held();
@@ -52,20 +52,20 @@ namespace VelteNia.Screens.Tests
             Assert.Equal(Ids(held), Ids(vm.Gigs));
             Assert.All(vm.Gigs.Where(g => g.Venue.HasGooglePlaceId), g => Assert.Equal(g.Venue.GooglePlaceId, g.Venue.GooglePlaceDetail.PlaceId));
             Assert.True(GigsView(page).IsVisible);
-        }
+        });
 
         [Fact]
-        public async Task ACaeNumberWithoutGigsShowsNoGigs()
+        public Task ACaeNumberWithoutGigsShowsNoGigs() => OnMain(async () =>
         {
             var (_, page, vm) = await OpenMyGigs(await SignIn("siobhan.kelly"));
 
             Assert.Empty(vm.Gigs);
             Assert.False(GigsView(page).IsVisible);
             Assert.Contains(Texts(page), t => t == "No gigs found");
-        }
+        });
 
         [Fact]
-        public async Task ALoadThatFailsIsShownWithNoGigs()
+        public Task ALoadThatFailsIsShownWithNoGigs() => OnMain(async () =>
         {
             await using var lost = BackendServer.Start("http://127.0.0.1:0");
             var backendUrl = Environment.GetEnvironmentVariable("VELTENIA_BACKENDURL");
@@ -81,10 +81,10 @@ namespace VelteNia.Screens.Tests
             Assert.StartsWith(AppText.LoadGigsFailed, (await asked).Single());
             Assert.True(vm.NoGigs.Value);
             Assert.False(GigsView(page).IsVisible);
-        }
+        });
 
         [Fact]
-        public async Task SearchKeepsTheGigsWhoseVenueNameHoldsTheText()
+        public Task SearchKeepsTheGigsWhoseVenueNameHoldsTheText() => OnMain(async () =>
         {
             var (_, page, vm) = await OpenMyGigs(await SignIn());
             var held = await Held();
@@ -98,10 +98,10 @@ namespace VelteNia.Screens.Tests
             searchButton.Activate();
             Assert.False(searchBar.IsVisible);
             Assert.Equal(Ids(held), Ids(vm.Gigs));
-        }
+        });
 
         [Fact]
-        public async Task TheFilterButtonFiltersByStatusOrDateAndClearsOnTheNextTap()
+        public Task TheFilterButtonFiltersByStatusOrDateAndClearsOnTheNextTap() => OnMain(async () =>
         {
             var (_, page, vm) = await OpenMyGigs(await SignIn());
             var held = await Held();
@@ -126,10 +126,10 @@ namespace VelteNia.Screens.Tests
             held = await Held();
             ((IListViewController)GigsView(page)).SendRefreshing();
             await WaitFor(() => !vm.IsLoading.Value && Ids(vm.Gigs).SequenceEqual(Ids(held)), "the list reloaded");
-        }
+        });
 
         [Fact]
-        public async Task EachRowShowsItsGigAndHandsItToTheRowCommands()
+        public Task EachRowShowsItsGigAndHandsItToTheRowCommands() => OnMain(async () =>
         {
             var (activity, page, vm) = await OpenMyGigs(await SignIn());
             page.FindByName<SearchBar>("SearchBarGigs").Text = "salt house";
@@ -154,10 +154,10 @@ namespace VelteNia.Screens.Tests
                 Buttons(Row(page, gig.Id))[2].SendClicked();
                 Assert.Contains(gig.Venue.Name, (await asked).Single());
             }
-        }
+        });
 
         [Fact]
-        public async Task TappingAGigShowsItsSetListMapAndPromotersPage()
+        public Task TappingAGigShowsItsSetListMapAndPromotersPage() => OnMain(async () =>
         {
             var (activity, page, vm) = await OpenMyGigs(await SignIn());
             var list = GigsView(page);
@@ -179,10 +179,10 @@ namespace VelteNia.Screens.Tests
             display = await Next<GigDisplayPage>(activity, () => list.NotifyRowTapped(vm.Gigs.IndexOf(unplaced), null));
             Assert.True(display.FindByName<Label>("MapUnavailable").IsVisible);
             Assert.False(display.FindByName<Map>("amazinGigMap").IsEnabled);
-        }
+        });
 
         [Fact]
-        public async Task ACopySubmittedFromTheDisplayPageIsAdded()
+        public Task ACopySubmittedFromTheDisplayPageIsAdded() => OnMain(async () =>
         {
             var home = await SignIn();
             var copied = await AddGig("Copy Hall");
@@ -196,10 +196,10 @@ namespace VelteNia.Screens.Tests
             await WaitFor(() => activity.ShownPages.Last() is HomePage, "the root page");
             var added = (await Held()).Single(g => g.Venue.Name == "Copy Hall" && g.Id != copied.Id);
             Assert.Equal(DateTime.Today.AddDays(-1), added.PerfDate.Date);
-        }
+        });
 
         [Fact]
-        public async Task AnEditSubmittedFromTheDisplayPageUpdatesTheGig()
+        public Task AnEditSubmittedFromTheDisplayPageUpdatesTheGig() => OnMain(async () =>
         {
             var home = await SignIn();
             var edited = await AddGig("Edit Hall");
@@ -210,10 +210,10 @@ namespace VelteNia.Screens.Tests
 
             await WaitFor(() => activity.ShownPages.Last() is HomePage, "the root page");
             Assert.Equal("Back room", (await Held()).Single(g => g.Id == edited.Id).Venue.Stage);
-        }
+        });
 
         [Fact]
-        public async Task ASubmitThatFailsShowsTheErrorAndKeepsThePage()
+        public Task ASubmitThatFailsShowsTheErrorAndKeepsThePage() => OnMain(async () =>
         {
             var home = await SignIn();
             var edited = await AddGig("Gone Hall");
@@ -225,10 +225,10 @@ namespace VelteNia.Screens.Tests
 
             Assert.Contains("Gig " + edited.Id + " not found", asked[1]);
             Assert.Same(display, activity.ShownPages.Last());
-        }
+        });
 
         [Fact]
-        public async Task TheDeleteModeRemovesTheGigAsItsButtonSays()
+        public Task TheDeleteModeRemovesTheGigAsItsButtonSays() => OnMain(async () =>
         {
             var (activity, home) = await SignIn();
             var gig = await AddGig("Removed Hall");
@@ -240,10 +240,10 @@ namespace VelteNia.Screens.Tests
             await Submit(display, true, true);
 
             Assert.DoesNotContain(gig.Id, Ids(await Held()));
-        }
+        });
 
         [Fact]
-        public async Task DeleteAsksAndRemovesTheGigOnlyOnYes()
+        public Task DeleteAsksAndRemovesTheGigOnlyOnYes() => OnMain(async () =>
         {
             var home = await SignIn();
             var gig = await AddGig("Delete Hall");
@@ -260,10 +260,10 @@ namespace VelteNia.Screens.Tests
             await asked;
             await WaitFor(() => vm.Gigs.All(g => g.Id != gig.Id), "the gig gone from the list");
             Assert.DoesNotContain(gig.Id, Ids(await Held()));
-        }
+        });
 
         [Fact]
-        public async Task ADeleteThatFailsIsShownAndKeepsTheGig()
+        public Task ADeleteThatFailsIsShownAndKeepsTheGig() => OnMain(async () =>
         {
             var home = await SignIn();
             var gig = await AddGig("Deleted Elsewhere Hall");
@@ -275,7 +275,7 @@ namespace VelteNia.Screens.Tests
 
             Assert.StartsWith(AppText.DeleteGigFailed, (await asked)[1]);
             Assert.Contains(gig.Id, Ids(vm.Gigs));
-        }
+        });
 
         /// <summary>Signs user in on the sign-in page and gives the home page.</summary>
         private static async Task<(MainActivity, HomePage)> SignIn(string user = "ann.murphy")
@@ -331,14 +331,15 @@ namespace VelteNia.Screens.Tests
         }
 
         /// <summary>Ticks the display page's statement, presses its button and answers what is asked.</summary>
-        private static Task<List<string>> Submit(GigDisplayPage display, params object[] answers)
+        private static async Task<List<string>> Submit(GigDisplayPage display, params object[] answers)
         {
             var sheet = display.FindByName<StackLayout>("ExtendedBottomSheet");
             var statement = sheet.Children.OfType<Label>().Single();
             ((TapGestureRecognizer)statement.GestureRecognizers.Single()).SendTapped(statement);
+            var button = await WaitFor(() => sheet.Children.OfType<Button>().SingleOrDefault(b => b.IsEnabled), "Submit enabled");
             var asked = Answer(answers);
-            sheet.Children.OfType<Button>().Single().SendClicked();
-            return asked;
+            button.SendClicked();
+            return await asked;
         }
 
         /// <summary>Does act and waits for a page of type T shown after it.</summary>

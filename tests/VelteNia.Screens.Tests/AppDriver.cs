@@ -48,6 +48,24 @@ namespace VelteNia.Screens.Tests
     {
         private static readonly System.Collections.Generic.List<object> Kept = new System.Collections.Generic.List<object>();
 
+        /// <summary>An activity of the driver's own, through which it reaches the app's main thread.</summary>
+        private static readonly Activity Driver = new Activity();
+
+        /// <summary>
+        /// Runs a test on the app's main thread, where a user's taps and typing arrive: what it
+        /// awaits comes back there after the work in hand, as on a device.
+        /// </summary>
+        public static Task OnMain(Func<Task> test)
+        {
+            var done = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+            Driver.RunOnUiThread(async () =>
+            {
+                try { await test(); done.SetResult(); }
+                catch (Exception exception) { done.SetException(exception); }
+            });
+            return done.Task;
+        }
+
         /// <summary>
         /// Creates MainActivity and runs OnCreate, OnStart and OnResume, as Android does at start.
         /// </summary>

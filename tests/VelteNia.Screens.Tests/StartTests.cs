@@ -17,17 +17,17 @@ namespace VelteNia.Screens.Tests
     public class StartTests
     {
         [Fact]
-        public async Task AFreshStartShowsSigningInThenSignIn()
+        public Task AFreshStartShowsSigningInThenSignIn() => OnMain(async () =>
         {
             var activity = Start();
 
             await WaitForPage<SignInPage>(activity);
             Assert.IsType<SigningInPage>(activity.ShownPages.First());
             Assert.Equal(IxvarelColors.GreyBackground.ToAndroid(), activity.Window.StatusBarColor);
-        }
+        });
 
         [Fact]
-        public async Task ACompromisedDeviceIsWarnedAndTheActivityFinishes()
+        public Task ACompromisedDeviceIsWarnedAndTheActivityFinishes() => OnMain(async () =>
         {
             Android.OS.Build.Tags = "release-keys,test-keys";
             try
@@ -43,10 +43,10 @@ namespace VelteNia.Screens.Tests
                 Android.OS.Build.Tags = "release-keys";
                 App.DisableIfCompromised(false);
             }
-        }
+        });
 
         [Fact]
-        public async Task RenderersDrawARoundBoxAndFlatRoundedButtons()
+        public Task RenderersDrawARoundBoxAndFlatRoundedButtons() => OnMain(async () =>
         {
             var activity = Start();
             await WaitForPage<SignInPage>(activity);
@@ -64,10 +64,10 @@ namespace VelteNia.Screens.Tests
                 var shape = (Android.Graphics.Drawables.PaintDrawable)((Android.Graphics.Drawables.RippleDrawable)control.Background).Content;
                 Assert.Equal((radius, 0f), (shape.CornerRadius, control.Elevation));
             }
-        }
+        });
 
         [Fact]
-        public async Task BackRunsThePagesOwnActionWhenItAsksForIt()
+        public Task BackRunsThePagesOwnActionWhenItAsksForIt() => OnMain(async () =>
         {
             var activity = Start();
             await WaitForPage<SignInPage>(activity);
@@ -81,6 +81,6 @@ namespace VelteNia.Screens.Tests
             page.EnableBackButtonOverride = false;
             activity.OnBackPressed();
             Assert.Equal(1, pressed);
-        }
+        });
     }
 }

@@ -40,7 +40,7 @@ namespace VelteNia.SignIn.Tests
         });
 
         [Fact]
-        public async Task SignInShowsTheMenuWithTheHomePageTitledWithTheUsersName()
+        public Task SignInShowsTheMenuWithTheHomePageTitledWithTheUsersName() => OnMain(async () =>
         {
             var (_, home) = await SignIn("ann.murphy");
 
@@ -49,10 +49,10 @@ namespace VelteNia.SignIn.Tests
             Assert.Contains(home.Descendants().OfType<Label>(), label => label.Text == "Ann Murphy");
             var saved = await Auth.GetCredentials();
             Assert.Equal(("ann.murphy", "00512345671"), (saved.Username, saved.CAENumber));
-        }
+        });
 
         [Fact]
-        public async Task AFailedSignInShowsItsErrorStaysAndASecondTapWhileBusyDoesNothing()
+        public Task AFailedSignInShowsItsErrorStaysAndASecondTapWhileBusyDoesNothing() => OnMain(async () =>
         {
             var (activity, page) = await AtSignIn("nobody");
             using var console = new ConsoleCapture();
@@ -66,30 +66,30 @@ namespace VelteNia.SignIn.Tests
             Assert.True(error.IsVisible && button.IsEnabled);
             Assert.Same(page, activity.ShownPages.Last());
             Assert.Single(console.Lines, line => line.StartsWith("[Exception] ApiException") && line.Contains("No account for nobody"));
-        }
+        });
 
         [Fact]
-        public async Task StartingAgainSignedInGoesThroughSigningInStraightToTheMenu()
+        public Task StartingAgainSignedInGoesThroughSigningInStraightToTheMenu() => OnMain(async () =>
         {
             await SignIn("ann.murphy");
 
             var activity = Start();
             await AtHome(activity);
             Assert.Equal(new[] { typeof(SigningInPage), typeof(ContentPage), typeof(HomePage) }, activity.ShownPages.Select(p => p.GetType()));
-        }
+        });
 
         [Fact]
-        public async Task SignInWithGoogleOpensTheBrowser()
+        public Task SignInWithGoogleOpensTheBrowser() => OnMain(async () =>
         {
             var (_, page) = await AtSignIn("ann.murphy");
             using var console = new ConsoleCapture();
 
             Tap(page.FindByName<View>("GoogleSignInButton"));
             await WaitFor(() => console.Lines.Contains($"Browser: open {Backend}signin/google"), "the browser");
-        }
+        });
 
         [Fact]
-        public async Task HomeCountsDownToTheBackendsDeadlineAndItsTilesOpenTheGigListAndANewGig()
+        public Task HomeCountsDownToTheBackendsDeadlineAndItsTilesOpenTheGigListAndANewGig() => OnMain(async () =>
         {
             var (activity, home) = await SignIn("ann.murphy");
             var deadline = JObject.Parse(await new HttpClient().GetStringAsync(Backend + "api/DeadLine"));
@@ -112,10 +112,10 @@ namespace VelteNia.SignIn.Tests
             await home.Navigation.PopAsync();
             Tap(tiles[1]);
             await WaitForPage<GigFormPage>(activity);
-        }
+        });
 
         [Fact]
-        public async Task EachMenuItemDoesWhatItSaysAndTheFooterAsksBeforeOpeningTheStore()
+        public Task EachMenuItemDoesWhatItSaysAndTheFooterAsksBeforeOpeningTheStore() => OnMain(async () =>
         {
             var (activity, _) = await SignIn("ann.murphy");
             var menu = (MenuPage)Application.Current.MainPage;
@@ -146,10 +146,10 @@ namespace VelteNia.SignIn.Tests
 
             Choose("Sign Out");
             await SignedOut(activity);
-        }
+        });
 
         [Fact]
-        public async Task ChoosingAnotherCaeNumberAsksAndOnYesSignsInAgainUnderIt()
+        public Task ChoosingAnotherCaeNumberAsksAndOnYesSignsInAgainUnderIt() => OnMain(async () =>
         {
             var (activity, _) = await SignIn("ann.murphy");
             // The page binds this view model; it cannot show its rows here (CAECell's strings are hidden).
@@ -179,19 +179,19 @@ namespace VelteNia.SignIn.Tests
 
             caeNumbers.SignOutTappedCommand.Execute();
             await SignedOut(activity);
-        }
+        });
 
         [Fact]
-        public async Task CaeNumbersAreListedByName()
+        public Task CaeNumbersAreListedByName() => OnMain(async () =>
         {
             await SignIn("siobhan.kelly");
             var caeNumbers = new CAENumberPageViewModel(Auth);
             await WaitFor(() => caeNumbers.AllCaeNumbers.Count == 3, "the CAE numbers");
             Assert.Equal(new[] { "Kelly Quartet", "Siobhan Kelly", "Siobhan Kelly Band" }, caeNumbers.AllCaeNumbers.Select(user => user.FullName));
-        }
+        });
 
         [Fact]
-        public async Task InformationListsItsItemsOpensPagesAndOpensLinksOnlyOnAccept()
+        public Task InformationListsItsItemsOpensPagesAndOpensLinksOnlyOnAccept() => OnMain(async () =>
         {
             var (activity, _) = await SignIn("ann.murphy");
             Choose("Information");
@@ -214,10 +214,10 @@ namespace VelteNia.SignIn.Tests
             await accepted;
             await WaitFor(() => console.Lines.Contains($"Launcher: open {Backend}accessibility"), "the link opened");
             Assert.Single(console.Lines, line => line.StartsWith("Launcher:"));
-        }
+        });
 
         [Fact]
-        public async Task TheWebViewPageLoadsItsAddressWithTheSpinnerWhileNavigating()
+        public Task TheWebViewPageLoadsItsAddressWithTheSpinnerWhileNavigating() => OnMain(async () =>
         {
             var (activity, _) = await SignIn("ann.murphy");
             Choose("Guide");
@@ -231,10 +231,10 @@ namespace VelteNia.SignIn.Tests
             Assert.Equal((true, false), (spinner.IsVisible, webView.IsVisible));
             ((IWebViewController)webView).SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, webView.Source, url, WebNavigationResult.Success));
             Assert.Equal((false, true), (spinner.IsVisible, webView.IsVisible));
-        }
+        });
 
         [Fact]
-        public async Task SignOutRemovesEveryAccountAndReturnsToSignIn()
+        public Task SignOutRemovesEveryAccountAndReturnsToSignIn() => OnMain(async () =>
         {
             var (activity, _) = await SignIn("ann.murphy");
             Environment.SetEnvironmentVariable("VELTENIA_SIGNINUSER", "liam.byrne");
@@ -243,7 +243,7 @@ namespace VelteNia.SignIn.Tests
             Choose("Sign Out");
             await SignedOut(activity);
             Assert.Empty(await App.AuthenticationClient.GetAccountsAsync());
-        }
+        });
 
         /// <summary>
         /// A fresh start with nobody signed in to the sign-in service, the setting naming user.
