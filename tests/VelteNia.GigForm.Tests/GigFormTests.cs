@@ -14,6 +14,7 @@ using VelteNia.Presentation.Pages.Countries;
 using VelteNia.Presentation.Pages.Gigs;
 using VelteNia.Presentation.Pages.Menu;
 using VelteNia.Presentation.Pages.Signing;
+using VelteNia.Presentation.Themes;
 using VelteNia.Presentation.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -233,10 +234,11 @@ namespace VelteNia.GigForm.Tests
             await Task.Delay(100);
             Assert.False(add.IsEnabled);
             page.FindByName<FloatingLabelControl>("_composerCaeEntry").Text = "00598765432";
-            await WaitFor(() => add.IsEnabled, "Add Cover enabled");
+            await WaitFor(() => add.IsEnabled && add.BackgroundColor == IxvarelColors.RedPrimary, "Add Cover enabled and red");
             Tap(add);
             Assert.Equal("RAGLAN ROAD", covers.Covers.Single().Title);
             Assert.Equal("RAGLAN ROAD", vm.Gig.Value.SetList.Works.Single().Title);
+            await WaitFor(() => add.BackgroundColor == IxvarelColors.GreyAccent2, "Add Cover grey once the form is cleared");
 
             var cell = (ViewCell)page.FindByName<ListView>("_coversListView").TemplatedItems[0];
             var asked = Answer<ActionSheetArguments>(Page.ActionSheetSignalName, a => a.SetResult(a.Cancel));

@@ -161,8 +161,7 @@ namespace VelteNia.Screens.Tests
         {
             var (activity, page, vm) = await OpenMyGigs(await SignIn());
             var list = GigsView(page);
-            var placed = vm.Gigs.First(g => g.Venue.HasGooglePlaceId);
-            placed.PromotorEventUri = "http://127.0.0.1/events/1";
+            var placed = vm.Gigs.First(g => g.Venue.HasGooglePlaceId && g.PromotorEventUri != null);
 
             var display = await Next<GigDisplayPage>(activity, () => list.NotifyRowTapped(vm.Gigs.IndexOf(placed), null));
             var setList = JsonConvert.DeserializeObject<SetList>(await _backend.GetStringAsync("api/SetList?ixvarelProductNumber=" + placed.IXVARELSetListNumber));
@@ -172,12 +171,14 @@ namespace VelteNia.Screens.Tests
             Assert.Equal((placed.Venue.GooglePlaceDetail.Latitude, placed.Venue.GooglePlaceDetail.Longitude), (pin.Position.Latitude, pin.Position.Longitude));
             Assert.False(display.FindByName<Label>("MapUnavailable").IsVisible);
             var sheet = display.FindByName<StackLayout>("ExtendedBottomSheet");
-            Assert.Contains("Browser: open http://127.0.0.1/events/1", Printed(() => ((TapGestureRecognizer)sheet.GestureRecognizers.Last()).SendTapped(sheet)));
+            Assert.NotEmpty(sheet.Children.OfType<Label>().Single().Text);
+            Assert.Contains("Browser: open " + placed.PromotorEventUri, Printed(() => ((TapGestureRecognizer)sheet.GestureRecognizers.Last()).SendTapped(sheet)));
 
             await display.Navigation.PopAsync();
             var unplaced = vm.Gigs.First(g => !g.Venue.HasGooglePlaceId);
             display = await Next<GigDisplayPage>(activity, () => list.NotifyRowTapped(vm.Gigs.IndexOf(unplaced), null));
             Assert.True(display.FindByName<Label>("MapUnavailable").IsVisible);
+            Assert.NotEmpty(display.FindByName<Label>("MapUnavailable").Text);
             Assert.False(display.FindByName<Map>("amazinGigMap").IsEnabled);
         });
 

@@ -66,6 +66,7 @@ namespace VelteNia.SignIn.Tests
             Assert.True(error.IsVisible && button.IsEnabled);
             Assert.Same(page, activity.ShownPages.Last());
             Assert.Single(console.Lines, line => line.StartsWith("[Exception] ApiException") && line.Contains("No account for nobody"));
+            Assert.Empty(await App.AuthenticationClient.GetAccountsAsync());
         });
 
         [Fact]

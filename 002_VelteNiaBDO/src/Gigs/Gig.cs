@@ -156,7 +156,6 @@ namespace VelteNia.BDO.Gigs
         [JsonIgnore]
         public string Promoter { get; set; }
 
-        [JsonIgnore]
         public string PromotorEventUri { get; set; }
 
         [JsonIgnore]

@@ -54,7 +54,7 @@ namespace VelteNia.Presentation.ViewModels
 
         private void OnFormIsValidPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            if (e.PropertyName != nameof(FormIsValid))
+            if (e.PropertyName != nameof(FormIsValid.Value))
                 return;
 
             ButtonColor.Value = FormIsValid.Value ? IxvarelColors.RedPrimary : IxvarelColors.GreyAccent2;

@@ -5,6 +5,7 @@ using VelteNia.Business.Contracts;
 using VelteNia.Framework.Configuration;
 using VelteNia.Framework.Logging.Contracts;
 using VelteNia.Presentation.Pages.Signing;
+using Microsoft.Identity.Client;
 using Reactive.Bindings;
 using Xamarin.Forms;
 
@@ -47,11 +48,13 @@ namespace VelteNia.Presentation.ViewModels
         {
             IsBusy.Value = true;
             ErrorMessage.Value = string.Empty;
+            IAccount account = null;
             try
             {
                 var result = await App.AuthenticationClient.AcquireTokenInteractive(AppConfig.B2CSettings.Scopes)
                     .WithParentActivityOrWindow(App.UIParent)
                     .ExecuteAsync();
+                account = result.Account;
 
                 var user = await _authenticationService.LoginAsync(new Login(result.Account.Username, null, result.AccessToken));
                 await _authenticationService.SaveCredentialsAsync(new Login(result.Account.Username, user.CAENumber, result.AccessToken));
@@ -61,6 +64,11 @@ namespace VelteNia.Presentation.ViewModels
             catch (Exception exception)
             {
                 LogException(exception);
+                // An account the backend refused is not kept for the portal pages or the next start.
+                if (account != null)
+                {
+                    await App.AuthenticationClient.RemoveAsync(account);
+                }
                 ErrorMessage.Value = exception.Message;
             }
             finally

@@ -7,5 +7,6 @@ namespace VelteNia.Presentation.Pages.Templates
     {
         public static string SubmitComment => "Submit gig";
         public static string SubmitConfirmation => "Send this gig to IXVAREL HQ?";
+        public static string SubmitStatement => "I confirm that this gig took place as shown.";
     }
 }
