@@ -340,9 +340,7 @@ namespace VelteNia.GigForm.Tests
             });
             async Task<GigFormPage> Open(Action open)
             {
-                var shown = activity.ShownPages.Count;
-                open();
-                var form = await WaitFor(() => activity.ShownPages.Skip(shown).OfType<GigFormPage>().LastOrDefault(), "the form");
+                var form = await Next<GigFormPage>(activity, open);
                 await WaitFor(() => ((GigFormPageViewModel)form.BindingContext).GigPerformanceTypes.Count > 0, "the performance types");
                 return form;
             }

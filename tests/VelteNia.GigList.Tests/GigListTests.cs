@@ -343,14 +343,6 @@ namespace VelteNia.Screens.Tests
             return await asked;
         }
 
-        /// <summary>Does act and waits for a page of type T shown after it.</summary>
-        private static Task<T> Next<T>(MainActivity activity, Action act) where T : Page
-        {
-            var shown = activity.ShownPages.Count;
-            act();
-            return WaitFor(() => activity.ShownPages.Skip(shown).OfType<T>().LastOrDefault(), typeof(T).Name);
-        }
-
         /// <summary>Answers the next alerts (a bool each) and action sheets (a string each); gives what they asked.</summary>
         private static Task<List<string>> Answer(params object[] answers)
         {

@@ -99,6 +99,14 @@ namespace VelteNia.Screens.Tests
         public static Task<T> WaitForPage<T>(MainActivity activity) where T : Page
             => WaitFor(() => activity.ShownPages.OfType<T>().LastOrDefault(), typeof(T).Name);
 
+        /// <summary>Does act and waits for a page of type T shown after it.</summary>
+        public static Task<T> Next<T>(MainActivity activity, Action act) where T : Page
+        {
+            var shown = activity.ShownPages.Count;
+            act();
+            return WaitFor(() => activity.ShownPages.Skip(shown).OfType<T>().LastOrDefault(), typeof(T).Name);
+        }
+
         /// <summary>
         /// Subscribes to an alert or action sheet signal. MessagingCenter holds subscribers and
         /// handlers only weakly, so the handler (and the subscriber it names) is kept for the run.
