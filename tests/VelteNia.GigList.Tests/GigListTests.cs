@@ -75,10 +75,11 @@ namespace VelteNia.Screens.Tests
             finally { Environment.SetEnvironmentVariable("VELTENIA_BACKENDURL", backendUrl); }
             await lost.StopAsync();
 
-            var asked = Answer(true);
+            // The menu's and home page's own loads from the stopped backend show alerts too.
+            var asked = AnswerNextAlert(true, AppText.LoadGigsFailed);
             var (_, page, vm) = await OpenMyGigs(home);
 
-            Assert.StartsWith(AppText.LoadGigsFailed, (await asked).Single());
+            Assert.StartsWith(AppText.LoadGigsFailed, (await asked).Title);
             Assert.True(vm.NoGigs.Value);
             Assert.False(GigsView(page).IsVisible);
         });

@@ -118,14 +118,16 @@ namespace VelteNia.Screens.Tests
         }
 
         /// <summary>
-        /// Answers the next alert with accept (or cancel) and gives it back.
+        /// Answers the next alert (the next titled title, if given; others stay unanswered) with
+        /// accept (or cancel) and gives it back.
         /// </summary>
-        public static Task<AlertArguments> AnswerNextAlert(bool accept)
+        public static Task<AlertArguments> AnswerNextAlert(bool accept, string title = null)
         {
             var asked = new TaskCompletionSource<AlertArguments>(TaskCreationOptions.RunContinuationsAsynchronously);
             var subscriber = new object();
             Subscribe<AlertArguments>(subscriber, Page.AlertSignalName, (page, args) =>
             {
+                if (title != null && args.Title != title) return;
                 MessagingCenter.Unsubscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName);
                 args.SetResult(accept);
                 asked.TrySetResult(args);

@@ -140,7 +140,7 @@ namespace VelteNia.SignIn.Tests
                 await menu.Detail.Navigation.PopAsync();
             }
 
-            var asked = Answer("New version available", true);
+            var asked = AnswerNextAlert(true, "New version available");
             Tap(menu.FindByName<Label>("LinkImage"));
             await asked;
             await WaitFor(() => console.Lines.Contains($"Launcher: open {Backend}store/android"), "the store");
@@ -207,10 +207,10 @@ namespace VelteNia.SignIn.Tests
             Assert.Equal("Terms of Use", (await WaitForPage<WebViewPage>(activity)).Title);
             await list.Navigation.PopAsync();
 
-            var declined = Answer("Open link", false);
+            var declined = AnswerNextAlert(false, "Open link");
             list.NotifyRowTapped(4, null);
             Assert.Contains($"{Backend}accessibility", (await declined).Message);
-            var accepted = Answer("Open link", true);
+            var accepted = AnswerNextAlert(true, "Open link");
             list.NotifyRowTapped(4, null);
             await accepted;
             await WaitFor(() => console.Lines.Contains($"Launcher: open {Backend}accessibility"), "the link opened");
@@ -293,23 +293,6 @@ namespace VelteNia.SignIn.Tests
         {
             var list = ((MenuPage)Application.Current.MainPage).FindByName<ListView>("ListView");
             list.NotifyRowTapped(list.ItemsSource.Cast<MasterPageItem>().ToList().FindIndex(item => item.Title == menuItem), null);
-        }
-
-        /// <summary>
-        /// Answers the next alert titled title (others stay unanswered).
-        /// </summary>
-        static Task<AlertArguments> Answer(string title, bool accept)
-        {
-            var asked = new TaskCompletionSource<AlertArguments>(TaskCreationOptions.RunContinuationsAsynchronously);
-            var subscriber = new object();
-            Subscribe<AlertArguments>(subscriber, Page.AlertSignalName, (page, args) =>
-            {
-                if (args.Title != title) return;
-                MessagingCenter.Unsubscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName);
-                args.SetResult(accept);
-                asked.TrySetResult(args);
-            });
-            return asked.Task.WaitAsync(TimeSpan.FromSeconds(10));
         }
 
         static Task<ActionSheetArguments> AnswerSheet(string button)
