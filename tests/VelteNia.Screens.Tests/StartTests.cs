@@ -63,6 +63,8 @@ namespace VelteNia.Screens.Tests
                 var control = ((ButtonRenderer)Platform.GetRenderer(element)).Control;
                 var shape = (Android.Graphics.Drawables.PaintDrawable)((Android.Graphics.Drawables.RippleDrawable)control.Background).Content;
                 Assert.Equal((radius, 0f), (shape.CornerRadius, control.Elevation));
+                // Detached, a renderer is handed no element.
+                Platform.GetRenderer(element).SetElement(null);
             }
         });
 

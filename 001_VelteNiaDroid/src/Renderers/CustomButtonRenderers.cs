@@ -46,6 +46,9 @@ namespace VelteNia.Droid.Renderers
             base.OnElementChanged(e);
 
             var element = Element;
+            // A detached renderer gets no new element and has nothing to style.
+            if (element == null)
+                return;
 
             var normal = new PaintDrawable(element.BackgroundColor.ToAndroid());
             normal.SetCornerRadius((float)element.CornerRadius * 4);
@@ -72,6 +75,9 @@ namespace VelteNia.Droid.Renderers
             base.OnElementChanged(e);
 
             var element = Element;
+            // A detached renderer gets no new element and has nothing to style.
+            if (element == null)
+                return;
 
             var normal = new PaintDrawable(element.BackgroundColor.ToAndroid());
             normal.SetCornerRadius((float)element.CornerRadius * 4);
