@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using VelteNia.BDO.Authentication;
 using VelteNia.BDO.Contracts;
 using VelteNia.BDO.Gigs;
+using VelteNia.BDO.GoogleAPI;
 using VelteNia.BDO.Other;
 using VelteNia.BDO.SetLists;
 using VelteNia.Business.Gigs;
@@ -47,6 +48,22 @@ namespace VelteNia.Tests
 
             venue.GooglePlaceId = "place-1";
             Assert.False(venue.HasAddress);
+        }
+
+        [Fact]
+        public void StatusDictionaryHoldsAllEventsThenEachStatus()
+        {
+            var statuses = GigStatusExtensions.Dictionary();
+
+            Assert.Equal((8, Localized.AllEvents(), Localized.StatusPending()), (statuses.Count, statuses[0], statuses[(int)GigStatus.Pending]));
+        }
+
+        [Fact]
+        public void PredictionDescriptionWithoutCountryDropsTheLastPart()
+        {
+            var prediction = new GooglePlacePrediction { Description = "Vicar Street, Thomas Street, Dublin, Ireland" };
+
+            Assert.Equal(("Vicar Street, Thomas Street, Dublin", "Ireland"), (prediction.DescriptionWithoutCountry, prediction.Country));
         }
 
         [Fact]

@@ -46,9 +46,8 @@ namespace VelteNia.BDO.Gigs
         /// </summary>
         public static Dictionary<int, string> Dictionary()
         {
-            // Every enum value is added after the 0 entry, so a GigStatus member equal to 0 makes
-            // Add throw a duplicate-key error.
-            var gigStatuses = Enum.GetValues(typeof(GigStatus)).Cast<GigStatus>();
+            // NoFilter is 0, the key the all-events entry already holds, so it is left out.
+            var gigStatuses = Enum.GetValues(typeof(GigStatus)).Cast<GigStatus>().Where(gigStatus => gigStatus != GigStatus.NoFilter);
             var dict = new Dictionary<int, string> {
                 {0, Localized.AllEvents()} //This is the "all" option
             };

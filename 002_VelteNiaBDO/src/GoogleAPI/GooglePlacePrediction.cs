@@ -38,7 +38,7 @@ namespace VelteNia.BDO.GoogleAPI
         /// Removes ", " plus the last comma segment wherever that text occurs, so a repeated
         /// segment is also stripped. Throws when Description is null.
         /// </summary>
-        public string DescriptionWithoutCountry => this.Description.Replace(", " + this.Description.Split(',').Last(),string.Empty); 
+        public string DescriptionWithoutCountry => this.Description.Replace(", " + this.Description.Split(',').Last().Trim(),string.Empty); 
 
         /// <summary>
         /// Country: all chars after the last ',' symbol of <see cref="Description"/>.
