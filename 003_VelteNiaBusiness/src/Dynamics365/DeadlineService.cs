@@ -18,13 +18,13 @@ namespace VelteNia.Business.Dynamics365
         {
             try
             {
-                // If this call throws before returning a task, null comes back instead, so callers
-                // must check for null before awaiting.
+                // If this call throws before returning a task, the failure comes back as the task's,
+                // so callers see it when they await.
                 return _deadlineRepository.GetDeadline();
             }
-            catch
+            catch (System.Exception exception)
             {
-                return null;
+                return Task.FromException<Deadline>(exception);
             }
         }
     }
