@@ -1,7 +1,7 @@
 // Stand-in for the Xamarin.Essentials members the app calls. The served package throws
 // NotImplementedInReferenceAssemblyException for them off a phone, where the device does this work:
 // here SecureStorage keeps its values in a file under the user's data folder, and Browser and Launcher
-// print the address they would open.
+// print the address they would open (a missing one is refused).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -68,13 +68,14 @@ namespace Xamarin.Essentials
 
     public static class Browser
     {
-        public static Task OpenAsync(string uri, BrowserLaunchMode launchMode)
+        /// <summary>Like the device's, refuses a missing or malformed address.</summary>
+        public static Task OpenAsync(string uri, BrowserLaunchMode launchMode) => OpenAsync(new Uri(uri), launchMode);
+
+        public static Task OpenAsync(Uri uri, BrowserLaunchMode launchMode)
         {
-            Console.WriteLine($"Browser: open {uri}");
+            Console.WriteLine($"Browser: open {uri.OriginalString}");
             return Task.CompletedTask;
         }
-
-        public static Task OpenAsync(Uri uri, BrowserLaunchMode launchMode) => OpenAsync(uri.ToString(), launchMode);
     }
 
     public static class Launcher

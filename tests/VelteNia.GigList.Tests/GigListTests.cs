@@ -155,6 +155,11 @@ namespace VelteNia.Screens.Tests
                 Buttons(Row(page, gig.Id))[2].SendClicked();
                 Assert.Contains(gig.Venue.Name, (await asked).Single());
             }
+
+            // A recycled row rebound to another gig offers that gig's items only.
+            var recycled = Row(page, vm.Gigs.First(g => g.IsEditable).Id);
+            recycled.BindingContext = vm.Gigs.First(g => !g.IsEditable);
+            Assert.Equal(new[] { "Copy" }, recycled.ContextActions.Select(m => m.Text));
         });
 
         [Fact]
@@ -176,11 +181,18 @@ namespace VelteNia.Screens.Tests
             Assert.Contains("Browser: open " + placed.PromotorEventUri, Printed(() => ((TapGestureRecognizer)sheet.GestureRecognizers.Last()).SendTapped(sheet)));
 
             await display.Navigation.PopAsync();
-            var unplaced = vm.Gigs.First(g => !g.Venue.HasGooglePlaceId);
+            var unplaced = vm.Gigs.First(g => !g.Venue.HasGooglePlaceId && g.PromotorEventUri == null);
             display = await Next<GigDisplayPage>(activity, () => list.NotifyRowTapped(vm.Gigs.IndexOf(unplaced), null));
             Assert.True(display.FindByName<Label>("MapUnavailable").IsVisible);
             Assert.NotEmpty(display.FindByName<Label>("MapUnavailable").Text);
             Assert.False(display.FindByName<Map>("amazinGigMap").IsEnabled);
+
+            // With no promoter's page to open, the sheet says so and can be tapped again.
+            sheet = display.FindByName<StackLayout>("ExtendedBottomSheet");
+            var oops = AnswerNextAlert(true, "Oops");
+            ((TapGestureRecognizer)sheet.GestureRecognizers.Last()).SendTapped(sheet);
+            await oops;
+            Assert.True(sheet.IsEnabled);
         });
 
         [Fact]

@@ -137,12 +137,15 @@ namespace VelteNia.SignIn.Tests
             {
                 Choose(item);
                 Assert.Equal(item, (await WaitFor(() => activity.ShownPages.Last().GetType() == type ? activity.ShownPages.Last() : null, item)).Title);
+                // Chosen again while it is shown, the page just stays.
+                Choose(item);
                 await menu.Detail.Navigation.PopAsync();
             }
+            Assert.DoesNotContain(console.Lines, line => line.StartsWith("Alert: Error"));
 
             var asked = AnswerNextAlert(true, "New version available");
             Tap(menu.FindByName<Label>("LinkImage"));
-            await asked;
+            Assert.Equal(("Update now", "Close"), ((await asked).Accept, (await asked).Cancel));
             await WaitFor(() => console.Lines.Contains($"Launcher: open {Backend}store/android"), "the store");
 
             Choose("Sign Out");

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xamarin.Forms;
 
 namespace VelteNia.Presentation.Extensions
@@ -17,6 +18,7 @@ namespace VelteNia.Presentation.Extensions
             }
 
             StatusBarEffect.SetBackgroundColor(statusBarColor);
+            page.Effects.Remove(page.Effects.OfType<StatusBarEffect>().FirstOrDefault());
             page.Effects.Add(new StatusBarEffect());
         }
     }

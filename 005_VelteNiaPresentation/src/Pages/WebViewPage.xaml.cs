@@ -1,3 +1,4 @@
+using System.Linq;
 using VelteNia.Presentation.Extensions;
 using VelteNia.Presentation.Themes;
 using VelteNia.Presentation.ViewModels;
@@ -48,8 +49,8 @@ namespace VelteNia.Presentation.Pages
 
                 // Set status bar color
                 StatusBarEffect.SetBackgroundColor(IxvarelColors.BlueSecondary);
-                // A new effect is added each time the page appears, so repeated visits stack
-                // copies.
+                // The effect of an earlier appearance is replaced, so repeated visits keep one.
+                Effects.Remove(Effects.OfType<StatusBarEffect>().FirstOrDefault());
                 Effects.Add(new StatusBarEffect());
 
                 // The base call sits inside the try, so an earlier failure skips it.

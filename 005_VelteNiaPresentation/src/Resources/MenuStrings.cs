@@ -17,7 +17,7 @@ namespace VelteNia.Presentation.Resources
         public static string SomethingWentWrong => "Something went wrong";
         public static string NewUpdate => "New version available";
         public static string NewUpdateDescription => "A new version of the app is in the store.";
-        public static string CloseApp => "Go to store";
-        public static string UpdateNow => "Later";
+        public static string CloseApp => "Close";
+        public static string UpdateNow => "Update now";
     }
 }

@@ -21,6 +21,7 @@ namespace VelteNia.Presentation.Resources
         public static string GigListPage_ShowFilterActionSheet_DateFilterText => "Date";
         public static string GigListPage_ShowFilterActionSheet_StatusFilterText => "Status";
         public static string GigListPage_ShowDateFilterActionSheet_Title => "Show gigs from";
+        public static string GigListPage_ShowStatusFilterActionSheet_Title => "Show gigs with status";
 
         public static string Page_InformationPage_Title => "Information";
         public static string InfoPageTitle => "Information";

@@ -273,8 +273,8 @@ namespace VelteNia.Presentation.ViewModels
         /// <param name="reactiveWork"></param>
         private void UpdateIsSelected(ReactiveWork reactiveWork)
         {
-            // Selection is matched on WorkCode here, while tapping matches on IXVARELWorkNumber.
-            reactiveWork.IsSelected.Value = _allWorks.Any(x => x.WorkCode == reactiveWork.Work.WorkCode);
+            // Selection is matched on IXVARELWorkNumber, as tapping toggles it.
+            reactiveWork.IsSelected.Value = _allWorks.Any(x => x.IXVARELWorkNumber == reactiveWork.Work.IXVARELWorkNumber);
         }
 
     }

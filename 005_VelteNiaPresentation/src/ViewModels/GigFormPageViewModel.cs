@@ -70,8 +70,9 @@ namespace VelteNia.Presentation.ViewModels
         private readonly ReactiveProperty<string> countryName = new ReactiveProperty<string>();
         private readonly AsyncReactiveCommand googleApiPredictCommand = new AsyncReactiveCommand();
         /// <summary>
-        /// Changes raise on Scheduler.Default rather than the UI context. This collection and the
-        /// performance types are filled after await calls.
+        /// Add and Clear raise their changes on the calling thread, the UI thread once the awaits
+        /// that fill this collection and the performance types come back; Scheduler.Default only
+        /// serves the OnScheduler methods, which nothing here calls.
         /// </summary>
         private readonly ReactiveCollection<GooglePlacePrediction> placePredictions = new ReactiveCollection<GooglePlacePrediction>(Scheduler.Default);
         private readonly ReactiveProperty<bool> showPlacePredictions = new ReactiveProperty<bool>();
@@ -540,7 +541,8 @@ namespace VelteNia.Presentation.ViewModels
 
             try
             {
-                if (Gig.Value.Id != null)
+                // A copy's Id is reset to 0, so it counts as never saved too.
+                if (Gig.Value.Id > 0)
                 {
                     await this.gigService.Delete(Gig.Value);
                 }

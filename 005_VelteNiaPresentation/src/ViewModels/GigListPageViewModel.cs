@@ -303,7 +303,7 @@ namespace VelteNia.Presentation.ViewModels
                         AppText.No, AppText.Yes);
                 // Any answer other than Yes, including dismissing the sheet, leaves the gig in
                 // place.
-                if (answer.Equals(AppText.Yes))
+                if (AppText.Yes.Equals(answer))
                 {
                     // The gig is removed locally only after the service delete completes, so a
                     // failed delete keeps it in both lists.

@@ -95,9 +95,16 @@ namespace VelteNia.Presentation.Pages.Gigs
         private async void TappedSheetAsync()
         {
             // Disabling the sheet while the browser opens keeps repeated taps from opening the
-            // page twice. Being async void, any exception here reaches no caller.
+            // page twice. Being async void, it shows its own failure (no promoter link, say).
             ExtendedBottomSheet.IsEnabled = false;
-            await Browser.OpenAsync(ViewModel.Gig.Value.PromotorEventUri, BrowserLaunchMode.SystemPreferred);
+            try
+            {
+                await Browser.OpenAsync(ViewModel.Gig.Value.PromotorEventUri, BrowserLaunchMode.SystemPreferred);
+            }
+            catch (Exception error)
+            {
+                error.DisplayAlertResult(Framework.CommonStringsEncapsulated.Oops());
+            }
             ExtendedBottomSheet.IsEnabled = true;
         }
     }

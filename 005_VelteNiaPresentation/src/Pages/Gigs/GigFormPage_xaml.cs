@@ -391,7 +391,7 @@ namespace VelteNia.Presentation.Pages.Gigs
         /// </summary>
         private void LocationPredictionsList_SelectedItemChanged(object sender, SelectedItemChangedEventArgs e)
         {
-            ClientsList.SelectedItem = null;
+            LocationPredictionsList.SelectedItem = null;
         }
 
         /// <summary>

@@ -33,8 +33,8 @@ namespace VelteNia.Presentation.Pages.Gigs
         }
 
         /// <summary>
-        /// Runs each time a cell's binding context changes, and cells can be rebound to a new item.
-        /// The menu items are added without clearing ContextActions first.
+        /// Runs each time a cell's binding context changes, and cells can be rebound to a new item,
+        /// so the menu items are built again for the cell's gig.
         /// </summary>
         private void ListViewGigsCells(object e, EventArgs args)
         {
@@ -46,6 +46,7 @@ namespace VelteNia.Presentation.Pages.Gigs
             // The handler is wired only to ViewCell.BindingContextChanged in the XAML, so the
             // sender is always a ViewCell.
             var cell = (ViewCell) e;
+            cell.ContextActions.Clear();
             if (!(cell.BindingContext is Gig gig))
                 return;
 
@@ -193,7 +194,8 @@ namespace VelteNia.Presentation.Pages.Gigs
                         dateFilter.LastThreeYears.Text
                     });
 
-                if (response == Strings.Global_CancelText)
+                // A dismissed sheet gives null rather than the cancel text.
+                if (response == null || response == Strings.Global_CancelText)
                     return;
 
                 dateFilter.SetSelectedValue(response);
@@ -232,7 +234,7 @@ namespace VelteNia.Presentation.Pages.Gigs
                 var unknown = GigStatus.NonRepublicOfIrelandEvent.ToFriendlyString();
 
                 var response = await DisplayActionSheet(
-                    Strings.GigListPage_ShowDateFilterActionSheet_Title,
+                    Strings.GigListPage_ShowStatusFilterActionSheet_Title,
                     Strings.Global_CancelText,
                     null,
                     new[]
@@ -246,11 +248,10 @@ namespace VelteNia.Presentation.Pages.Gigs
                         unknown
                     });
 
-                if (response == Strings.Global_CancelText)
+                // A dismissed sheet gives null rather than the cancel text.
+                if (response == null || response == Strings.Global_CancelText)
                     return;
 
-                // A response that matches none of the labels leaves GigStatusFilter unchanged, yet
-                // the filter is still marked active below.
                 if(response == unVerified)
                     ViewModel.GigStatusFilter.Value = GigStatus.Pending;
                 else if (response == approved)

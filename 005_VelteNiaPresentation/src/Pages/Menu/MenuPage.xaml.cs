@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using VelteNia.BDO.Users;
 using VelteNia.Business.Contracts;
 using VelteNia.Framework.Logging.Contracts;
@@ -137,9 +138,10 @@ namespace VelteNia.Presentation.Pages.Menu
                     else if (masterPageItem.IsPage)
                     {
                         IsPresented = false;
-                        // Each menu item holds one page instance created in MenuPageLoad, so
-                        // choosing the same item again pushes that same instance again.
-                        await Detail.Navigation.PushAsync(masterPageItem.Page);
+                        // Each menu item holds one page instance created in MenuPageLoad, so a
+                        // page already on the stack is not pushed again.
+                        if (!Detail.Navigation.NavigationStack.Contains(masterPageItem.Page))
+                            await Detail.Navigation.PushAsync(masterPageItem.Page);
                     }
                 }
             }
@@ -166,9 +168,8 @@ namespace VelteNia.Presentation.Pages.Menu
             // Apple store.
             var uri = Device.RuntimePlatform == Device.Android ? new Uri(Constants.Endpoints.AndroidStore) : new Uri(Constants.Endpoints.AppleStore);
 
-            // DisplayAlert returns true for the accept button, which is CloseApp here, so the
-            // store opens on that choice, not on UpdateNow.
-            bool answer = await DisplayAlert(MenuStrings.NewUpdate, MenuStrings.NewUpdateDescription, MenuStrings.CloseApp, MenuStrings.UpdateNow);
+            // DisplayAlert returns true for the accept button, UpdateNow, which opens the store.
+            bool answer = await DisplayAlert(MenuStrings.NewUpdate, MenuStrings.NewUpdateDescription, MenuStrings.UpdateNow, MenuStrings.CloseApp);
             if (answer)
                 await Launcher.OpenAsync(uri);
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using VelteNia.Business.Contracts;
 using VelteNia.Framework;
@@ -57,8 +58,9 @@ namespace VelteNia.Presentation.Pages.Signing
             Application.Current.MainPage.SetValue(NavigationPage.BarTextColorProperty, Color.White);
 
             StatusBarEffect.SetBackgroundColor(IxvarelColors.GreyBackground);
-            // Each appearance adds another StatusBarEffect instance, on top of the one added in
-            // the constructor.
+            // Each appearance replaces the StatusBarEffect added before it (in the constructor
+            // or at the last appearance).
+            Effects.Remove(Effects.OfType<StatusBarEffect>().FirstOrDefault());
             Effects.Add(new StatusBarEffect());
             base.OnAppearing();
         }
@@ -89,20 +91,17 @@ namespace VelteNia.Presentation.Pages.Signing
         }
         private async Task LaunchGoogleAuth(string url)
         {
+            // A busy view model skips the browser and leaves the busy flag to whoever set it.
+            if (ViewModel.IsBusy.Value)
+            {
+                return;
+            }
+            ViewModel.IsBusy.Value = true;
             var tappedImage = TappedImage;
             tappedImage.IsVisible = true;
 
             try
             {
-              
-
-                // A busy view model skips the browser, but the finally block still runs and resets
-                // IsBusy to false and hides the status label.
-                if (ViewModel.IsBusy.Value)
-                {
-                    return;
-
-                }
                 await Browser.OpenAsync(url,BrowserLaunchMode.SystemPreferred);
             }
             catch (Exception e)
@@ -115,7 +114,7 @@ namespace VelteNia.Presentation.Pages.Signing
             {
                     ViewModel.IsBusy.Value = false;
                     // The label shows only while the browser launch is awaited; it is hidden again
-                    // whether the launch succeeds, fails or is skipped.
+                    // whether the launch succeeds or fails.
                     tappedImage.IsVisible = false;
             }
         }
