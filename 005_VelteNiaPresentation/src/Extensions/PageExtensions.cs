@@ -7,7 +7,7 @@ namespace VelteNia.Presentation.Extensions
     {
         /// <summary>
         /// Colours the bar of the navigation page holding the page, with white text, and the status
-        /// bar through a new StatusBarEffect, which reads the colour when it is attached.
+        /// bar.
         /// </summary>
         public static void ColorNavigationBar(this Page page, Color barColor, Color statusBarColor)
         {
@@ -17,6 +17,15 @@ namespace VelteNia.Presentation.Extensions
                 navigationPage.BarTextColor = Color.White;
             }
 
+            page.ColorStatusBar(statusBarColor);
+        }
+
+        /// <summary>
+        /// Colours the status bar through a new StatusBarEffect, which reads the colour when it is
+        /// attached. It replaces the page's earlier one, so repeated appearances keep one.
+        /// </summary>
+        public static void ColorStatusBar(this Page page, Color statusBarColor)
+        {
             StatusBarEffect.SetBackgroundColor(statusBarColor);
             page.Effects.Remove(page.Effects.OfType<StatusBarEffect>().FirstOrDefault());
             page.Effects.Add(new StatusBarEffect());

@@ -1,4 +1,3 @@
-using System.Linq;
 using VelteNia.Presentation.Extensions;
 using VelteNia.Presentation.Themes;
 using VelteNia.Presentation.ViewModels;
@@ -48,10 +47,7 @@ namespace VelteNia.Presentation.Pages
                 Application.Current.MainPage.SetValue(NavigationPage.BarTextColorProperty, Color.White);
 
                 // Set status bar color
-                StatusBarEffect.SetBackgroundColor(IxvarelColors.BlueSecondary);
-                // The effect of an earlier appearance is replaced, so repeated visits keep one.
-                Effects.Remove(Effects.OfType<StatusBarEffect>().FirstOrDefault());
-                Effects.Add(new StatusBarEffect());
+                this.ColorStatusBar(IxvarelColors.BlueSecondary);
 
                 // The base call sits inside the try, so an earlier failure skips it.
                 base.OnAppearing();

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Threading.Tasks;
 using VelteNia.Business.Contracts;
 using VelteNia.Framework;
@@ -57,11 +56,8 @@ namespace VelteNia.Presentation.Pages.Signing
             Application.Current.MainPage.SetValue(NavigationPage.BarBackgroundColorProperty, barColor);
             Application.Current.MainPage.SetValue(NavigationPage.BarTextColorProperty, Color.White);
 
-            StatusBarEffect.SetBackgroundColor(IxvarelColors.GreyBackground);
-            // Each appearance replaces the StatusBarEffect added before it (in the constructor
-            // or at the last appearance).
-            Effects.Remove(Effects.OfType<StatusBarEffect>().FirstOrDefault());
-            Effects.Add(new StatusBarEffect());
+            // Replaces the StatusBarEffect added in the constructor or at the last appearance.
+            this.ColorStatusBar(IxvarelColors.GreyBackground);
             base.OnAppearing();
         }
 

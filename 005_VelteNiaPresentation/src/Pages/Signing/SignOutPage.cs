@@ -23,8 +23,7 @@ namespace VelteNia.Presentation.Pages.Signing
             // Navigation bar and status bar colour are set before base.OnAppearing so the page
             // first shows with this chrome.
             NavigationPage.SetHasNavigationBar(this, false);
-            StatusBarEffect.SetBackgroundColor(IxvarelColors.GreyBackground);
-            this.Effects.Add(new StatusBarEffect());
+            this.ColorStatusBar(IxvarelColors.GreyBackground);
 
             base.OnAppearing();
 
